@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// Tile trigger that first remembers the enemy inside it, then turns players entering or leaving
+/// into orc detection or target loss.
+/// </summary>
+public class EnterTrigger : MonoBehaviour
+{
+    private GameObject enemy;
+
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.CompareTag("Player"))
+        {
+            enemy.GetComponent<OrcEnemyController>().SetDetected();
+            enemy.GetComponent<OrcEnemyController>().SetTarget(other.gameObject);
+        }
+        else if (other.CompareTag("Enemy"))
+        {
+            // Only the most recent enemy to enter is remembered; a player entering before any
+            // enemy throws on the null reference.
+            enemy = other.gameObject;
+        }
+    }
+
+    private void OnTriggerExit(Collider other)
+    {
+        if (other.CompareTag("Player"))
+        {
+            enemy.GetComponent<OrcEnemyController>().LoseTarget();
+        }
+    }
+}

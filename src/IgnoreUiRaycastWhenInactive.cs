@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class IgnoreUiRaycastWhenInactive : MonoBehaviour, ICanvasRaycastFilter
+{
+    /// <summary>
+    /// UI raycasts hit this element only while it is active in the hierarchy.
+    /// </summary>
+    public bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera)
+    {
+        return gameObject.activeInHierarchy;
+    }
+}

@@ -1,0 +1,81 @@
+using UnityEngine;
+using Photon.Pun;
+
+/// <summary>
+/// Lock that uses up a key, plays the win sequence, lifts the player and later sends a kick.
+/// </summary>
+public class LockCollision : MonoBehaviourPun
+{
+    
+    PlayerCollision playerCol;
+
+    public Animator animation;
+
+    float totalTime = 0f;
+
+    bool collided;
+
+    public Material winSkybox;
+
+    bool cool = true;
+    
+
+    private void OnTriggerEnter(Collider other)
+    {
+        // The collider may be on a child object, so PlayerCollision is looked up in the parents.
+        if (other.tag.Equals("Player"))
+        {
+
+            PlayerCollision otherPlayer = other.GetComponentInParent<PlayerCollision>();
+
+            playerCol = otherPlayer;
+
+            // Without a key the player is only remembered; nothing starts.
+            if (otherPlayer.keyCount > 0)
+            {
+
+                collided = true;
+
+                otherPlayer.keyCount--;
+
+                otherPlayer.SetKeyCount(otherPlayer.keyCount);
+
+
+
+                animation.SetBool("hasKey", true);
+
+                RenderSettings.skybox = winSkybox;
+
+                
+
+            }
+        }
+
+    }
+
+    private void Update()
+    {
+        if (collided == true)
+        {
+            totalTime += Time.deltaTime;
+        }
+
+        // After 4 seconds the player is lifted 50 units and shown the win text once; the cool flag
+        // blocks repeats.
+        if (totalTime > 4 && cool == true)
+        {
+            playerCol.transform.position = new Vector3(playerCol.transform.position.x, playerCol.transform.position.y + 50, playerCol.transform.position.z);
+
+            playerCol.SetWinText();
+
+            cool = false;
+        }
+
+        // After 24 seconds the Kick RPC is sent to all clients on every frame.
+        if(totalTime > 24)
+        {
+            print("Kicking");
+            playerCol.GetComponent<PhotonView>().RPC("Kick", RpcTarget.All);
+        }
+    }
+}

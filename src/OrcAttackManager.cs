@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the EnemyAttackManager base behaviour unchanged for orc enemies.
+/// </summary>
+public class OrcAttackManager : EnemyAttackManager
+{
+
+}
