@@ -18,8 +18,11 @@ public class CurrentRoomCanvas : MonoBehaviourPun
         
         _playerListingsMenu.FirstInitialize(canvases);
         _leaveRoom.FirstInitialize(canvases);
-        // Master client status is read once at initialize. Help text does not change if the host
-        // changes later.
+    }
+
+    public void Show()
+    {
+        // Master client status is read each time the panel is shown, once the room is joined.
         if (PhotonNetwork.IsMasterClient)
         {
             helpText.text = "Wait for all of the players to join, and then press start game.";
@@ -28,12 +31,6 @@ public class CurrentRoomCanvas : MonoBehaviourPun
         {
             helpText.text = "Once everyone has joined, tell the player who started the room to press start game.";
         }
-
-
-    }
-
-    public void Show()
-    {
         gameObject.SetActive(true);
     }
 

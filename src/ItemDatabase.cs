@@ -37,11 +37,12 @@ public class ItemDatabase : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns a fresh copy so callers can change the count freely.
+    /// Returns a fresh copy so callers can change the count freely, or null for an unknown id.
     /// </summary>
     public Item GetItemByID(int id)
     {
-        return new Item(allItems.Find(item => item.item_Id == id));
+        Item found = allItems.Find(item => item.item_Id == id);
+        return found == null ? null : new Item(found);
 
         
     }

@@ -341,6 +341,7 @@ public class MazeScript : MonoBehaviourPun
                     newPlayer.GetComponent<PlayerCollision>().player = newPlayer.GetComponentInChildren<PlayerMovement>();
                     PlayerSpawningTiles[playerIndex] = tile;
                     tile.tag = "Untagged";
+                    newPlayer.GetComponent<RespawnSystem>().photonView.RPC("SetRespawnLocation", RpcTarget.All, pos);
                     playerIndex++;
                 }
                 else if (UnityEngine.Random.Range(0, 2) != 1 && PhotonNetwork.IsMasterClient)

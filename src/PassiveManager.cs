@@ -33,7 +33,7 @@ public class PassiveManager : MonoBehaviour
 
     public void pickUpItem(int id)
     {
-        // GetItemByID always returns a new Item, so the null check below never fires.
+        // GetItemByID returns null for an unknown id.
         Item newItem = ItemDatabase.Instance.GetItemByID(id);
 
 

@@ -52,12 +52,12 @@ public class PortalManager : MonoBehaviour
         int destinationIndex = 0;
         if (!LinkedNodes.TryGetValue(nodeID, out destinationIndex))
         {
-            // Unknown node: int Random.Range excludes the max, so this picks 0 to NumPortals-2.
-            destinationIndex = UnityEngine.Random.Range(0, NumPortals - 1);
+            // Unknown node: int Random.Range excludes the max, so this picks 0 to NumPortals-1.
+            destinationIndex = UnityEngine.Random.Range(0, NumPortals);
         }
         
-        // The next index wraps modulo NumPortals-1. With 4 portals, index 2 gives 3 % 3 = 0.
-        int nodeIndex = (destinationIndex + 1) % (NumPortals-1);
+        // The next index wraps modulo NumPortals. With 4 portals, index 3 gives 4 % 4 = 0.
+        int nodeIndex = (destinationIndex + 1) % NumPortals;
 
         int tempTile = NodesArray[nodeIndex];
         MainPortals.TryGetValue(tempTile, out PortalDestination);

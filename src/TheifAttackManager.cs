@@ -114,7 +114,7 @@ public class TheifAttackManager : MonoBehaviourPun, IAttackManager
     }
 
     /// <summary>
-    /// Resets everything SecondaryMovePhaseTwo turned on, except keySteal.canDrop.
+    /// Resets everything SecondaryMovePhaseTwo turned on.
     /// </summary>
     public void DeactivateSecondaryAbility()
     {
@@ -125,6 +125,7 @@ public class TheifAttackManager : MonoBehaviourPun, IAttackManager
         RightSword.CurrentlyHarmful = false;
         LeftSword.GetComponent<SphereCollider>().enabled = false;
         RightSword.GetComponent<SphereCollider>().enabled = false;
+        keySteal.canDrop = false;
     }
     public void DeactivateTertiaryAbility()
     {
