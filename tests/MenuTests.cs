@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Example;
 using Photon.Pun;
 using TMPro;
@@ -87,6 +89,47 @@ namespace Game.Tests
 
             howToPlay.Hide();
             Assert.All(pages, p => Assert.False(p.activeSelf));
+        }
+    
+        [Fact]
+        public void LoadingScreenShowsTheNineCreditsInTurnThenLoadsTheMainMenu()
+        {
+            Host.LoadScene("Loadscreen");
+            var loading = Object.FindObjectOfType<LoadscreenManager>();
+            var captions = new List<string> { "" };
+            var percents = new List<string>();
+            while (Host.ActiveScene == "Loadscreen" && Time.time < 6)
+            {
+                Host.Frame();
+                if (captions.LastOrDefault() != loading.pictureText.text) captions.Add(loading.pictureText.text);
+                percents.Add(loading.loadingText.text);
+                Assert.True(loading.pictureObj.GetComponentsInChildren<UnityEngine.UI.Image>().Length <= 1);
+            }
+
+            Assert.Equal(new[] { "", "CSE Department", "Unity Engine", "Lantern Grove Studio", "OSU", "Avery", "Blake", "Casey", "Devon", "Emery" }, captions);
+            Assert.Contains("Load: 50%", percents);
+            Assert.Equal("Load: 100%", percents.Last());
+            Assert.Equal(1f, loading.progressBar.fillAmount, 2);
+            Assert.False(loading.sound.isPlaying);
+            Assert.Equal("MainMenu", Host.ActiveScene);
+        }
+
+        [Fact]
+        public void MenuBackdropLaysFloorTilesAndWallsAroundItself()
+        {
+            Host.LoadScene("MainMenu");
+            Host.Frame();
+            Transform environment = GameObject.Find("Environment").transform;
+            var floors = environment.Cast<Transform>().Where(t => t.name == "IceFloor(Clone)").ToList();
+            var walls = environment.Cast<Transform>().Where(t => t.name == "IceWall(Clone)").ToList();
+
+            Assert.Equal(18 * 25, floors.Count);
+            Assert.Equal(new Vector3(-20, 0, -160), floors[0].localPosition);
+            Assert.Equal(new Vector3(116, 0, 32), floors.Last().localPosition);
+            Assert.Equal(5 + 2 * 6, walls.Count);
+            Assert.Equal(new Vector3(-20, 0, 40), walls[0].localPosition);
+            Assert.Equal(90f, walls[0].localRotation.eulerAngles.y, 3);
+            Assert.Contains(walls, w => w.localPosition == new Vector3(110, 0, -160));
         }
     }
 }

@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
-        internal bool isAsset;
+        internal bool assetRoot;
         internal bool keptOnLoad;
         private string objectName;
 
@@ -32,6 +32,9 @@ namespace UnityEngine
         public Transform transform { get; internal set; }
 
         public GameObject gameObject => this;
+
+        // Prefabs are kept out of the scene, children added later included.
+        internal bool isAsset => assetRoot || (transform.parent != null && transform.parent.gameObject.isAsset);
 
         public bool activeSelf => active;
 

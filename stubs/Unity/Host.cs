@@ -45,14 +45,8 @@ namespace UnityEngine
         public static T Prefab<T>(T obj) where T : Object
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (go != null) MarkAsset(go);
+            if (go != null) go.assetRoot = true;
             return obj;
-        }
-
-        private static void MarkAsset(GameObject go)
-        {
-            go.isAsset = true;
-            foreach (Transform child in go.transform.children) MarkAsset(child.gameObject);
         }
 
         public static void Register(string path, Object asset) => Engine.resources[path] = asset;

@@ -63,18 +63,9 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.keptOnLoad = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Engine.SceneObjects())
-            {
-                if (typeof(T) == typeof(GameObject)) return go as T;
-                foreach (Component c in go.components)
-                {
-                    if (c is T t) return t;
-                }
-            }
-            return null;
-        }
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.SceneObjects().SelectMany(g => g.components).OfType<T>().ToArray();
     }
 
     public class ScriptableObject : Object
