@@ -17,6 +17,9 @@ namespace Photon.Pun
             return Join(roomName, nickName);
         }
 
+        // A room on the server, for its master to change (open, visible, properties).
+        public static Room Room(string roomName) => GameServer.rooms[roomName];
+
         public static Player Join(string roomName, string nickName)
         {
             var player = new Player(0, nickName);
