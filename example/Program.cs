@@ -68,9 +68,9 @@ namespace Example
             GameObject character = player.transform.Find(chosen).gameObject;
             Console.WriteLine("Player at " + player.transform.position + ", grounded " + abilities.isGrounded);
 
-            abilities.OnMove(new InputAction.CallbackContext(new Vector2(0, 1), InputActionPhase.Performed));
-            Host.Frames(10);
-            Console.WriteLine("Move forward: velocity " + body.velocity + ", facing " + player.transform.eulerAngles);
+            abilities.OnMove(new InputAction.CallbackContext(new Vector2(1, 0), InputActionPhase.Performed));
+            Host.Frame(Time.fixedDeltaTime);
+            Console.WriteLine("Move right, one physics step: velocity " + body.velocity + ", facing " + player.transform.eulerAngles);
             abilities.OnMove(new InputAction.CallbackContext(Vector2.zero, InputActionPhase.Canceled));
             Host.Frames(2);
             abilities.OnJump(new InputAction.CallbackContext(1f, InputActionPhase.Performed));
@@ -115,22 +115,23 @@ namespace Example
             foreach (GameObject enemy in maze.enemySpawner.GetEnemies().Where(e => e != null)) Cell(enemy.transform.position)[2] = 'e';
             Cell(PlayerManager.LocalPlayerInstance.transform.position)[1] = '@';
 
+            bool Inside(int a, int b) => a >= 0 && a < w && b >= 0 && b < w;
+            bool Closed(int a, int b, int side) => maze.MazeRep[a * w + b, side] == 0;
             var text = new StringBuilder();
-            for (int a = w; a >= -1; a--)
+            for (int a = w + 1; a >= -2; a--)
             {
-                var top = new StringBuilder();
-                var mid = new StringBuilder();
-                for (int b = -1; b <= w; b++)
+                var line = new StringBuilder();
+                var cells = new StringBuilder();
+                for (int b = -2; b <= w + 1; b++)
                 {
-                    bool inside = a >= 0 && a < w && b >= 0 && b < w;
-                    bool belowInside = a - 1 >= 0 && a - 1 < w && b >= 0 && b < w;
-                    bool topWall = inside ? maze.MazeRep[a * w + b, 2] == 0 : belowInside;
-                    bool leftWall = inside ? maze.MazeRep[a * w + b, 1] == 0 : b == w && a >= 0 && a < w;
-                    top.Append(inside || belowInside || (b == w && (a >= 0 && a <= w)) ? "+" : " ").Append(topWall ? "---" : "   ");
-                    mid.Append(leftWall ? "|" : " ").Append(marks.TryGetValue((a, b), out char[] c) ? new string(c) : "   ");
+                    bool corner = Inside(a, b) || Inside(a + 1, b) || Inside(a, b - 1) || Inside(a + 1, b - 1);
+                    bool wallAbove = Inside(a, b) ? Closed(a, b, 2) : Inside(a + 1, b) && Closed(a + 1, b, 0);
+                    bool wallLeft = Inside(a, b) ? Closed(a, b, 1) : Inside(a, b - 1) && Closed(a, b - 1, 3);
+                    line.Append(corner ? "+" : " ").Append(wallAbove ? "---" : "   ");
+                    cells.Append(wallLeft ? "|" : " ").Append(marks.TryGetValue((a, b), out char[] c) ? new string(c) : "   ");
                 }
-                if (a < w) text.AppendLine(top.ToString().TrimEnd());
-                text.AppendLine(mid.ToString().TrimEnd());
+                if (line.ToString().Trim().Length > 0) text.AppendLine(line.ToString().TrimEnd());
+                text.AppendLine(cells.ToString().TrimEnd());
             }
             text.Append("P portal, K pedestal with its key and elite, E end tile with the lock, @ player, i item, e enemy");
             return text.ToString();

@@ -7,7 +7,7 @@ public class EnemyHealthBar : HealthBar
     public Image fill;  // Fill to change color of health bar
 
     // Method to set max health of the enemy health bar.
-    public void SetMaxhealth(int max)
+    public override void SetMaxHealth(float max)
     {
         slider.maxValue = max;   // Set health bar's maximum value
         slider.value = max;  // Set health bar's current value to maximum value (set to max)
@@ -17,7 +17,7 @@ public class EnemyHealthBar : HealthBar
     }
 
     // Method to set cuttent health of the enemy health bar.
-    public void SetHealth(int health)
+    public override void SetHealth(float health)
     {
         slider.value = health;   // Set health bar's current value to input value
 

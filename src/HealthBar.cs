@@ -13,14 +13,14 @@ public class HealthBar : MonoBehaviourPun
     }
 
     // Method to set maximum health of health bar.
-    public void SetMaxHealth(float health)
+    public virtual void SetMaxHealth(float health)
     {
         slider.maxValue = health;    // Set health bar's max value
         slider.value = health;   // Set health bar's current value to max value (set to max)
     }
 
     // Method to set the current health of the health bar
-    public void SetHealth(float health)
+    public virtual void SetHealth(float health)
     {
         slider.value = health;   // Set health bar's current value to input value
     }
