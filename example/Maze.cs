@@ -120,6 +120,9 @@ namespace Example
 
             // The enemies' health bars (billboard) face the camera tagged MainCamera.
             Obj("Main Camera", null, "MainCamera").Add<Camera>();
+
+            // Sends the players back to the main menu once they leave the room.
+            Obj("LeaveRoomManager").Add<LeaveRoomManager>();
         }
 
         private static GameObject Load(string name) => Resources.Load<GameObject>(name);
