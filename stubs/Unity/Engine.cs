@@ -123,6 +123,7 @@ namespace UnityEngine
         {
             float scaled = dt * Time.timeScale;
             Time.time += scaled;
+            Time.deltaTime = scaled;
             foreach (MonoBehaviour mb in Live().Where(m => !m.started))
             {
                 if (!mb.live) continue;
