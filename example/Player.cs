@@ -66,8 +66,8 @@ namespace Example
             var thief = ClassChild<ThiefPlayerMovement, TheifAttackManager>(root, "Thief", 70, 8, 6, 1, 1.5f, 2, 1, 1, 10, 0.5f, 5, 4, 0);
             thief.Add<KeySteal>();
             var tam = thief.GetComponent<TheifAttackManager>();
-            tam.LeftSword = Weapon(thief, "LeftSword", false, true);
-            tam.RightSword = Weapon(thief, "RightSword", false, true);
+            tam.LeftSword = Weapon(thief, "LeftSword", true, true);
+            tam.RightSword = Weapon(thief, "RightSword", true, true);
 
             var witch = ClassChild<WitchPlayerMovement, WitchAttackManager>(root, "Witch", 75, 6.5f, 9, 2, 2, 1.5f, 1, 1, 10, 1.5f, 6, 8, 0);
             witch.Add<PhotonView>();
