@@ -1,0 +1,135 @@
+using System.Linq;
+using Example;
+using ExitGames.Client.Photon;
+using Photon.Pun;
+using Photon.Realtime;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using Xunit;
+
+namespace Game.Tests
+{
+    // In a room that this client created (the master) and Bob joined: selection, pause, maze, health.
+    public class OnlineGameTests : EngineTest
+    {
+        private readonly Player bob;
+
+        public OnlineGameTests()
+        {
+            PlayerManager.classDict.Clear();
+            PlayerPrefs.SetString("mapSize", "9");
+            PhotonNetwork.ConnectUsingSettings();
+            Host.Frame();
+            PhotonNetwork.JoinOrCreateRoom("Room", new RoomOptions { MaxPlayers = 8 }, TypedLobby.Default);
+            Host.Frame();
+            PhotonNetwork.CurrentRoom.SetCustomProperties(new Hashtable { { "mapSize", "7" }, { "mapType", Builders.MazeScene } });
+            bob = PhotonHost.Join("Room", "Bob");
+            Host.Frame();
+        }
+
+        // Faults of the game left as they are (see the report): a copy that another player owns
+        // throws from CoolDownManager.Update every frame, and SpawnOnlinePlayers from line 412 for a
+        // player who arrives after the maze was started.
+        private static void OnlyKnownFaults()
+            => Assert.All(Host.Errors, e => Assert.Matches("CoolDownUI.UpdateCooldown|SpawnOnlinePlayers", e));
+
+        private static Hashtable Ready(bool ready) => new Hashtable { { "isReady", ready } };
+
+        [Fact]
+        public void SelectionShowsOnlyTheOwnSelectorAndStartsWhenEveryoneIsReady()
+        {
+            Host.LoadScene("CharacterSelection");
+            var mine = Object.FindObjectOfType<CharacterSelectUIController>();
+            GameObject theirs = PhotonHost.Instantiate(bob, "CharacterSelector", Vector3.zero, Quaternion.identity);
+            Host.Frame();
+            Assert.True(mine.gameObject.activeSelf);
+            Assert.False(theirs.activeSelf);
+
+            mine.moveSelectorRight();
+            mine.playerReady();
+            Assert.Equal(true, PhotonNetwork.LocalPlayer.CustomProperties["isReady"]);
+            Assert.Equal("Archer", PlayerManager.classDict[PhotonNetwork.LocalPlayer.ActorNumber]);
+
+            PhotonHost.SetProperties(bob, Ready(false));
+            mine.startGame();
+            Host.Frame();
+            Assert.Empty(Object.FindObjectsOfType<PlayerManager>());
+            Assert.Equal("CharacterSelection", Host.ActiveScene);
+
+            PhotonHost.SetProperties(bob, Ready(true));
+            mine.startGame();
+            Host.Frame();
+            Assert.Equal(Builders.MazeScene, Host.ActiveScene);
+            Assert.True(PlayerManager.LocalPlayerInstance.transform.Find("Archer").gameObject.activeSelf);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void BackToMainMenuLeavesTheRoom()
+        {
+            Host.LoadScene("CharacterSelection");
+            Host.Frame();
+            Object.FindObjectOfType<CharacterSelectUIController>().backToMainMenu();
+            Host.Frame();
+            Assert.False(PhotonNetwork.InRoom);
+            Assert.Equal(new[] { bob }, PhotonHost.Room("Room").Players.Values);
+        }
+
+        [Fact]
+        public void OnlinePauseKeepsTimeRunningAndQuitLeavesForTheMainMenu()
+        {
+            var pause = Builders.SpawnPlayer("Warrior", Vector3.zero).transform.Find("Canvas/Pause").GetComponent<PauseScreen>();
+            Host.LoadScene(Builders.MazeScene);
+            Host.Frame();
+            pause.OnPause(new InputAction.CallbackContext(1f, InputActionPhase.Performed));
+            Assert.Equal((0f, 1f, 1f), (pause.hud.alpha, pause.GetComponent<CanvasGroup>().alpha, Time.timeScale));
+
+            Cursor.visible = false;
+            pause.QuitGame();
+            Host.Frame();
+            Assert.False(PhotonNetwork.InRoom);
+            Assert.True(Cursor.visible);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal("MainMenu", Host.ActiveScene);
+        }
+
+        [Fact]
+        public void OnlineMazeTakesTheRoomSizeAndPlacesThePlayersOnceAllHaveArrived()
+        {
+            GameObject me = Builders.SpawnPlayer("Warrior", Vector3.zero);
+            Host.LoadScene(Builders.MazeScene);
+            var maze = Object.FindObjectOfType<MazeScript>();
+            for (int i = 0; i < 2000 && GameObject.Find("EndTile(Clone)") == null; i++) Host.Frame();
+            Assert.Equal(7, maze.MazeWidth);
+            Host.Run(1f);
+            Assert.Equal(Vector3.zero, me.transform.position);
+
+            PlayerManager.classDict[bob.ActorNumber] = "Archer";
+            GameObject his = PhotonHost.Instantiate(bob, "PlayerCharacter", Vector3.one, Quaternion.identity);
+            Host.Run(0.25f);
+            Assert.Equal(maze.TileList[0].transform.position, me.transform.position);
+            Assert.Equal(me.transform.position, me.GetComponent<RespawnSystem>().RespawnLocation);
+            Assert.Equal("Untagged", maze.TileList[0].tag);
+            Assert.Equal(maze.TileList[6].transform.position, his.transform.position);
+            OnlyKnownFaults();
+        }
+
+        [Fact]
+        public void OwnersHealthReachesTheCopyThatAnotherActorOwns()
+        {
+            GameObject mine = Builders.SpawnPlayer("Warrior", Vector3.zero);
+            PlayerManager.classDict[bob.ActorNumber] = "Warrior";
+            GameObject copy = PhotonHost.Instantiate(bob, "PlayerCharacter", Vector3.one, Quaternion.identity);
+            Host.Frame();
+            var copyHealth = copy.GetComponent<PlayerHealthSystem>();
+
+            mine.GetComponent<PlayerHealthSystem>().TakeDamage(30);
+            PhotonHost.Serialize(mine.GetPhotonView(), copy.GetPhotonView());
+            Assert.Equal((70f, 70f), (copyHealth.currentHealth, copyHealth.healthBar.slider.value));
+            // The copy keeps the owner's value while its own regeneration would heal it.
+            Host.Run(5f);
+            Assert.Equal((70f, 70f), (copyHealth.currentHealth, copyHealth.healthBar.slider.value));
+            OnlyKnownFaults();
+        }
+    }
+}
