@@ -395,6 +395,7 @@ public class MazeScript : MonoBehaviourPun
         }
         
         var players = getPlayers();
+        PlayerSpawningTiles = new GameObject[players.Count];
         playerIndex = 0;
         foreach (var player in players)
         {

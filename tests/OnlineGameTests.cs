@@ -27,11 +27,10 @@ namespace Game.Tests
             Host.Frame();
         }
 
-        // Faults of the game left as they are (see the report): a copy that another player owns
-        // throws from CoolDownManager.Update every frame, and SpawnOnlinePlayers from line 412 for a
-        // player who arrives after the maze was started.
+        // A fault of the game left as it is: a copy that another player owns throws from
+        // CoolDownManager.Update every frame, as its HUD's cooldown texts never start.
         private static void OnlyKnownFaults()
-            => Assert.All(Host.Errors, e => Assert.Matches("CoolDownUI.UpdateCooldown|SpawnOnlinePlayers", e));
+            => Assert.All(Host.Errors, e => Assert.Contains("CoolDownUI.UpdateCooldown", e));
 
         private static Hashtable Ready(bool ready) => new Hashtable { { "isReady", ready } };
 
@@ -111,6 +110,8 @@ namespace Game.Tests
             Assert.Equal(me.transform.position, me.GetComponent<RespawnSystem>().RespawnLocation);
             Assert.Equal("Untagged", maze.TileList[0].tag);
             Assert.Equal(maze.TileList[6].transform.position, his.transform.position);
+            Assert.Equal(his.transform.position, his.GetComponent<RespawnSystem>().RespawnLocation);
+            Assert.Equal("Untagged", maze.TileList[6].tag);
             OnlyKnownFaults();
         }
 

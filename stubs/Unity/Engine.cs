@@ -111,7 +111,18 @@ namespace UnityEngine
         {
             co.lastFrame = Time.frameCount;
             coroutines.Remove(co);
-            if (!co.routine.MoveNext()) return;
+            bool more;
+            try
+            {
+                more = co.routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                // As in Unity: logged, and the coroutine ends; the frame goes on.
+                Debug.LogException(e);
+                return;
+            }
+            if (!more) return;
             co.resumeTime = co.routine.Current is WaitForSeconds w ? Time.time + w.seconds : Time.time;
             coroutines.Add(co);
         }
