@@ -78,8 +78,8 @@ namespace Game.Tests
             archer.SendMessage("DeactivatePrimaryAbility");
             var arrow = Assert.Single(Shots());
             Assert.Equal(archer.GetComponentInChildren<ProjectileSpawner>().transform.position, arrow.transform.position);
-            Assert.True(Vector3.Angle(forward, arrow.transform.forward) < 0.1f);
-            Assert.True(Vector3.Angle(forward, arrow.GetComponent<Rigidbody>().velocity) < 0.1f);
+            Assert.True(Angle(forward, arrow.transform.forward) < 0.1f);
+            Assert.True(Angle(forward, arrow.GetComponent<Rigidbody>().velocity) < 0.1f);
             Assert.Equal(12f, arrow.GetComponent<Harmful>().Damage);
 
             archer.SendMessage("ActivateSecondaryAbility");
@@ -87,7 +87,7 @@ namespace Game.Tests
             var fan = Shots().Where(s => s != arrow).ToArray();
             Assert.Equal(7, fan.Length);
             Assert.All(fan, s => Assert.Equal(6f, s.GetComponent<Harmful>().Damage));
-            float[] angles = fan.Select(s => Vector3.Angle(forward, s.transform.forward) * Mathf.Sign(Vector3.Dot(s.transform.forward, Vector3.forward))).OrderBy(a => a).ToArray();
+            float[] angles = fan.Select(s => Angle(forward, s.transform.forward) * System.Math.Sign(Dot(s.transform.forward, Vector3.forward))).OrderBy(a => a).ToArray();
             for (int i = 0; i < 3; i++) Assert.Equal(-angles[i], angles[6 - i], 3);
             Assert.Equal(0f, angles[3], 3);
             Assert.True(angles[4] > 0 && angles[5] > angles[4] && angles[6] > angles[5]);
@@ -170,7 +170,7 @@ namespace Game.Tests
             var fireball = Assert.Single(Shots());
             Assert.Equal(18f, fireball.GetComponent<Harmful>().Damage);
             Assert.Equal(DamageType.Fire, fireball.GetComponent<Harmful>().DamageType);
-            Assert.True(Vector3.Angle(CameraForward(p[0]), fireball.GetComponent<Rigidbody>().velocity) < 0.1f);
+            Assert.True(Angle(CameraForward(p[0]), fireball.GetComponent<Rigidbody>().velocity) < 0.1f);
 
             witch.SendMessage("ActivateSecondaryAbility");
             var ice = GameObject.Find("IceShard(Clone)");

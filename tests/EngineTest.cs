@@ -18,5 +18,11 @@ namespace Game.Tests
             Host.Log = TextWriter.Null;
             Builders.RegisterAll();
         }
+
+        protected static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+
+        // Degrees between two directions.
+        protected static float Angle(Vector3 a, Vector3 b)
+            => (float)(System.Math.Acos(System.Math.Clamp(Dot(a, b) / (a.magnitude * b.magnitude), -1f, 1f)) * 180 / System.Math.PI);
     }
 }

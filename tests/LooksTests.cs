@@ -127,7 +127,7 @@ namespace Game.Tests
             Transform cam = GameObject.FindGameObjectWithTag("MainCamera").transform;
             cam.rotation = Quaternion.Euler(20, 130, 0);
             Host.Frame();
-            Assert.True(Vector3.Angle(cam.forward, bar.forward) < 0.01f);
+            Assert.True(Angle(cam.forward, bar.forward) < 0.01f);
             Assert.Empty(Host.Errors);
         }
 
@@ -138,7 +138,7 @@ namespace Game.Tests
             Transform cam = GameObject.Find("Main Camera").transform;
             Vector3 enemy = GameObject.FindGameObjectWithTag("Enemy").transform.position, start = cam.position;
             Host.Frame();
-            Assert.True(Vector3.Angle(enemy - cam.position, cam.forward) < 0.1f);
+            Assert.True(Angle(enemy - cam.position, cam.forward) < 0.1f);
             Near(start + cam.rotation * Vector3.right / 60f, cam.position);
         }
 

@@ -39,9 +39,9 @@ namespace Photon.Pun
         public static void Serialize(PhotonView owner, PhotonView copy)
         {
             var stream = new PhotonStream(true, new object[0]);
-            foreach (IPunObservable o in owner.ObservedComponents.OfType<IPunObservable>()) o.OnPhotonSerializeView(stream, new PhotonMessageInfo(owner.Owner, owner));
+            foreach (IPunObservable o in owner.ObservedComponents.OfType<IPunObservable>()) o.OnPhotonSerializeView(stream, new PhotonMessageInfo());
             var incoming = new PhotonStream(false, stream.Data);
-            foreach (IPunObservable o in copy.ObservedComponents.OfType<IPunObservable>()) o.OnPhotonSerializeView(incoming, new PhotonMessageInfo(owner.Owner, copy));
+            foreach (IPunObservable o in copy.ObservedComponents.OfType<IPunObservable>()) o.OnPhotonSerializeView(incoming, new PhotonMessageInfo());
         }
 
         public static void Reset()

@@ -42,8 +42,6 @@ namespace Photon.Pun
 
         public bool IsWriting { get; }
 
-        public bool IsReading => !IsWriting;
-
         internal IEnumerable<object> Data => data;
 
         public void SendNext(object obj) => data.Enqueue(obj);
@@ -53,15 +51,6 @@ namespace Photon.Pun
 
     public struct PhotonMessageInfo
     {
-        internal PhotonMessageInfo(Player sender, PhotonView view)
-        {
-            Sender = sender;
-            photonView = view;
-        }
-
-        public Player Sender { get; }
-
-        public PhotonView photonView { get; }
     }
 
     public class PhotonView : MonoBehaviour

@@ -47,8 +47,6 @@ namespace Photon.Realtime
             CustomProperties.Merge(propertiesToSet);
             return true;
         }
-
-        public override string ToString() => "#" + ActorNumber + " '" + NickName + "'";
     }
 
     public class RoomInfo
@@ -70,8 +68,6 @@ namespace Photon.Realtime
         public bool RemovedFromList { get; internal set; }
 
         public Hashtable CustomProperties { get; } = new Hashtable();
-
-        public override string ToString() => "Room: '" + Name + "' " + PlayerCount + "/" + MaxPlayers;
     }
 
     public class Room : RoomInfo

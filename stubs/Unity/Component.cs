@@ -45,8 +45,6 @@ namespace UnityEngine
                 Engine.Refresh(this);
             }
         }
-
-        public bool isActiveAndEnabled => enabledSelf && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

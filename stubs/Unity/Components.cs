@@ -9,8 +9,6 @@ namespace UnityEngine
         private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         private readonly Dictionary<int, AnimatorStateInfo> states = new Dictionary<int, AnimatorStateInfo>();
 
-        public RuntimeAnimatorController runtimeAnimatorController;
-
         public void SetBool(string name, bool value) => parameters[name] = value;
 
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
@@ -18,10 +16,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => parameters[name] = value;
 
         public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
-
-        public void SetInteger(string name, int value) => parameters[name] = value;
-
-        public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
 
         // A trigger reads as a bool that stays set until reset.
         public void SetTrigger(string name) => parameters[name] = true;
@@ -103,7 +97,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material material;
     }
 
     public class MeshRenderer : Renderer

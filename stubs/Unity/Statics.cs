@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float fixedTime { get; internal set; }
+        internal static float fixedTime { get; set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
@@ -64,16 +64,12 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) => values[key] = value;
 
-        public static bool HasKey(string key) => values.ContainsKey(key);
-
         public static void DeleteAll() => values.Clear();
     }
 
     public static class Debug
     {
         public static void Log(object message) => Host.Log.WriteLine(message);
-
-        public static void LogWarning(object message) => Host.Log.WriteLine(message);
 
         public static void LogError(object message)
         {
