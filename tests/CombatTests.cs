@@ -8,21 +8,7 @@ namespace Game.Tests
 {
     public class CombatTests : EngineTest
     {
-        // Offline players of the given classes, one every 3 units along x, on a ground-layer floor.
-        private static GameObject[] Spawn(params string[] classNames)
-        {
-            PhotonNetwork.OfflineMode = true;
-            Host.Build(() =>
-            {
-                var floor = Builders.Obj("Ground");
-                floor.layer = Builders.GroundLayer;
-                floor.transform.position = new Vector3(0, -0.5f, 0);
-                floor.Add<BoxCollider>().size = new Vector3(10, 1, 10);
-            });
-            var players = classNames.Select((c, i) => Builders.SpawnPlayer(c, new Vector3(3 * i, 0, 0))).ToArray();
-            Host.Frame();
-            return players;
-        }
+        private static GameObject[] Spawn(params string[] classNames) => SpawnOnFloor(classNames);
 
         private static GameObject Child(GameObject player) => player.GetComponentInChildren<CharacterStatsMonoBehaviour>().gameObject;
 

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Example;
 using Photon.Pun;
 using UnityEngine;
@@ -17,6 +18,23 @@ namespace Game.Tests
             PhotonHost.Reset();
             Host.Log = TextWriter.Null;
             Builders.RegisterAll();
+        }
+
+        // Offline players of the given classes, one every 3 units along x, on a ground-layer floor,
+        // after their first frame.
+        protected static GameObject[] SpawnOnFloor(params string[] classNames)
+        {
+            PhotonNetwork.OfflineMode = true;
+            Host.Build(() =>
+            {
+                var floor = Builders.Obj("Ground");
+                floor.layer = Builders.GroundLayer;
+                floor.transform.position = new Vector3(0, -0.5f, 0);
+                floor.Add<BoxCollider>().size = new Vector3(10, 1, 10);
+            });
+            var players = classNames.Select((c, i) => Builders.SpawnPlayer(c, new Vector3(3 * i, 0, 0))).ToArray();
+            Host.Frame();
+            return players;
         }
 
         protected static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;

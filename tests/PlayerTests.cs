@@ -14,21 +14,7 @@ namespace Game.Tests
     {
         private static InputAction.CallbackContext In(object value) => new InputAction.CallbackContext(value, InputActionPhase.Performed);
 
-        // An offline player of that class standing on a ground-layer floor, after its first frame.
-        private static GameObject Spawn(string className)
-        {
-            PhotonNetwork.OfflineMode = true;
-            Host.Build(() =>
-            {
-                var floor = Builders.Obj("Ground");
-                floor.layer = Builders.GroundLayer;
-                floor.transform.position = new Vector3(0, -0.5f, 0);
-                floor.Add<BoxCollider>().size = new Vector3(10, 1, 10);
-            });
-            var player = Builders.SpawnPlayer(className, Vector3.zero);
-            Host.Frame();
-            return player;
-        }
+        private static GameObject Spawn(string className) => SpawnOnFloor(className)[0];
 
         private static Collider Body(GameObject player) => player.GetComponentInChildren<MeshCollider>();
 
