@@ -38,7 +38,7 @@ namespace Game.Tests
             Host.Frame();
         }
 
-        private string[] Rows<T>(Component menu) where T : Component
+        private string[] Rows(Component menu)
             => ((Transform)menu.Get("_content")).Cast<Transform>().Select(t => t.GetComponentInChildren<TextMeshProUGUI>().text).ToArray();
 
         private string HelpText => ((TextMeshProUGUI)rooms.CurrentRoomCanvas.Get("helpText")).text;
@@ -96,24 +96,24 @@ namespace Game.Tests
             PhotonHost.OpenRoom("Beta", "Cy", 4);
             PhotonHost.OpenRoom("Gamma", "Di");
             Host.Frame();
-            Assert.Equal(new[] { "Alpha, 8", "Beta, 4", "Gamma, 8" }, Rows<RoomListing>(list));
+            Assert.Equal(new[] { "Alpha, 8", "Beta, 4", "Gamma, 8" }, Rows(list));
 
             PhotonHost.Room("Beta").IsOpen = false;
             PhotonHost.Room("Gamma").IsVisible = false;
             Host.Frame();
-            Assert.Equal(new[] { "Alpha, 8" }, Rows<RoomListing>(list));
+            Assert.Equal(new[] { "Alpha, 8" }, Rows(list));
 
             PhotonHost.OpenRoom("Delta", "Ed");
             Player ed = PhotonHost.Room("Delta").Players.Values.Single();
             Host.Frame();
             PhotonHost.Leave("Delta", ed);
             Host.Frame();
-            Assert.Equal(new[] { "Alpha, 8" }, Rows<RoomListing>(list));
+            Assert.Equal(new[] { "Alpha, 8" }, Rows(list));
 
             ((Transform)list.Get("_content")).GetChild(0).GetComponent<RoomListing>().OnClick();
             Host.Frame();
             Assert.Equal("Alpha", PhotonNetwork.CurrentRoom.Name);
-            Assert.Empty(Rows<RoomListing>(list));
+            Assert.Empty(Rows(list));
             Assert.True(rooms.CurrentRoomCanvas.gameObject.activeSelf);
             Assert.StartsWith("Once everyone has joined", HelpText);
         }
@@ -124,22 +124,22 @@ namespace Game.Tests
             ShowOnline();
             CreateRoom("Room1");
             var list = rooms.CurrentRoomCanvas.GetComponentInChildren<PlayerListingsMenu>();
-            Assert.Equal(new[] { "Me" }, Rows<PlayerListing>(list));
+            Assert.Equal(new[] { "Me" }, Rows(list));
 
             Player bob = PhotonHost.Join("Room1", "Bob");
             PhotonHost.Join("Room1", "Cy");
             Host.Frame();
-            Assert.Equal(new[] { "Me", "Bob", "Cy" }, Rows<PlayerListing>(list));
+            Assert.Equal(new[] { "Me", "Bob", "Cy" }, Rows(list));
 
             PhotonHost.Leave("Room1", bob);
             Host.Frame();
-            Assert.Equal(new[] { "Me", "Cy" }, Rows<PlayerListing>(list));
+            Assert.Equal(new[] { "Me", "Cy" }, Rows(list));
 
             rooms.CurrentRoomCanvas.Hide();
             Host.Frame();
-            Assert.Empty(Rows<PlayerListing>(list));
+            Assert.Empty(Rows(list));
             rooms.CurrentRoomCanvas.Show();
-            Assert.Equal(new[] { "Me", "Cy" }, Rows<PlayerListing>(list));
+            Assert.Equal(new[] { "Me", "Cy" }, Rows(list));
         }
 
         [Fact]
