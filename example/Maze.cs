@@ -108,7 +108,8 @@ namespace Example
             maze.itemSpawner = items;
             maze.WallLength = WallLength;
             maze.WaitingTimeVar = 0.01f;
-            maze.mountDistance = 30f;
+            // Mountains spread across their side from this far out, so none stands on a maze cell up to width 29.
+            maze.mountDistance = 160f;
             maze.pedestalDistance = 10f;
             maze.skybox = Asset<Material>("MazeSky");
 
@@ -239,6 +240,8 @@ namespace Example
                 Box(hitbox, new Vector3(0.5f, 0.5f, 1f), true);
             }
 
+            // The orc sees only through its tile's EnterTrigger.
+            if (typeof(TController) == typeof(OrcEnemyController)) return enemy;
             var sight = Obj("Sight", enemy.transform);
             sight.Add<SightManager>();
             Sphere(sight, 12f);
@@ -256,7 +259,8 @@ namespace Example
             var arrowHarm = arrow.Add<ArrowHarmful>();
             arrowHarm.Damage = 10f;
             arrowHarm.CurrentlyHarmful = true;
-            arrow.Add<Rigidbody>();
+            // ArrowController pushes it with 5 for one physics step, which flies it at its moveSpeed of 10.
+            arrow.Add<Rigidbody>().mass = 0.01f;
             Box(arrow, new Vector3(0.1f, 0.1f, 0.8f), true);
             Obj("Mesh", arrow.transform).Add<ArrowAnimator>();
             Prefab(arrow);

@@ -2,6 +2,7 @@ using Photon.Pun;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Com.MyCompany.MyGame;
 using ValneTix.ModernMenu;
 
 namespace Example
@@ -50,6 +51,7 @@ namespace Example
             manager.pictureText = Obj("PictureText", canvas).Add<Text>();
             manager.sound = manager.gameObject.Add<AudioSource>();
             manager.sound.clip = Asset<AudioClip>("LoadingMusic");
+            manager.sound.clip.length = 60f;
             foreach (string credit in CreditImages) manager.Set(credit, Resources.Load<GameObject>("Credits/" + credit).GetComponent<Image>());
         }
 
@@ -70,7 +72,9 @@ namespace Example
             Obj("MapSize", canvas).Add<EnterMapSize>().Set("MapSizeField", Obj("MapSizeField", canvas).Add<TMP_InputField>());
             GameObject music = Obj("MenuMusic");
             music.Add<AudioSource>().clip = Asset<AudioClip>("MenuSong");
-            music.Add<AudioSource>().clip = Asset<AudioClip>("SoundPreview");
+            var preview = music.Add<AudioSource>();
+            preview.clip = Asset<AudioClip>("SoundPreview");
+            preview.clip.length = 1f;
             music.Add<CheckMusicVolume>();
             music.Add<MusicManager>();
             GameObject buttonSounds = Obj("ButtonSounds");
@@ -110,8 +114,9 @@ namespace Example
                 if (stat == "name" || stat == "description") text.Add<TextMeshProUGUI>();
                 else Obj("Slider", text.transform).Add<Slider>().maxValue = 100;
             }
-            var controller = Object.Instantiate(Resources.Load<GameObject>("CharacterSelector")).GetComponent<CharacterSelectUIController>();
-            controller.playerStats = stats;
+            // Makes this client's own selector when the scene starts; Back leaves for MainMenu.
+            Obj("GameNetworkManager").Add<GameNetworkManager>();
+            Obj("LeaveRoomManager").Add<LeaveRoomManager>();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Cinemachine;
 using Photon.Pun;
 using TMPro;
 using UnityEngine;
@@ -85,10 +86,13 @@ namespace Example
             wand.Add<PhotonView>();
             wand.Add<ProjectileSpawner>();
 
+            // AbilityManager finds the camera under the player; the free look places it each frame.
             var cam = Obj("Camera", root.transform);
             cam.transform.localPosition = new Vector3(0, 3, -6);
-            cam.Add<Camera>();
-            Obj("FreeLook", root.transform).Add<Player3rdPersonCamera>();
+            var freeLook = Obj("FreeLook", root.transform).Add<Player3rdPersonCamera>().GetComponent<CinemachineFreeLook>();
+            freeLook.Follow = root.transform;
+            freeLook.Camera = cam.Add<Camera>();
+            freeLook.Offset = cam.transform.localPosition;
 
             // The HUD: PlayerManager finds it by name.
             var hud = Obj("Canvas", root.transform);

@@ -42,7 +42,7 @@ namespace Example
             PlayerPrefs.SetString("mapType", Builders.MazeScene);
             PhotonNetwork.OfflineMode = true;
             UnityEngine.SceneManagement.SceneManager.LoadScene("CharacterSelection");
-            Host.Frames(2);
+            Host.Frames(3);
 
             Console.WriteLine("Scene: " + Host.ActiveScene);
             var selector = UnityEngine.Object.FindObjectOfType<CharacterSelectUIController>();

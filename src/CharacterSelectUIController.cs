@@ -102,8 +102,8 @@ public class CharacterSelectUIController : MonoBehaviourPun
             float ang = (j * Mathf.PI * 2f / characterCount);
             // Places each character on a ring of radius 8, spaced 2π/count apart; with 4
             // characters that is every 90 degrees, matching the 90-degree turn per selector step.
-            characterArray[j].transform.position = 8 * new Vector3(Mathf.Sin(ang), 0, Mathf.Cos(ang));
-            characterArray[j].transform.rotation = Quaternion.Euler(0, Mathf.Rad2Deg * ang, 0);
+            charactersOnScreen[j].transform.localPosition = 8 * new Vector3(Mathf.Sin(ang), 0, Mathf.Cos(ang));
+            charactersOnScreen[j].transform.localRotation = Quaternion.Euler(0, Mathf.Rad2Deg * ang, 0);
         }
         // The 180-degree turn brings the slot at angle 0 around to face the camera side.
         characters.transform.Rotate(new Vector3(0, 180, 0));

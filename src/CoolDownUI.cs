@@ -22,6 +22,8 @@ public class CoolDownUI : MonoBehaviourPun
 
     public void UpdateCooldown(float cooldown)
     {
+        // A display hidden on another player's copy never starts, so it finds its text here.
+        if (text == null) text = GetComponent<Text>();
         // Shows at most one decimal: 2.46 becomes "2.5" and 3 becomes "3".
         text.text = string.Format("{0:0.#}", cooldown);
     }

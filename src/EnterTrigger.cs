@@ -15,10 +15,10 @@ public class EnterTrigger : MonoBehaviour
             enemy.GetComponent<OrcEnemyController>().SetDetected();
             enemy.GetComponent<OrcEnemyController>().SetTarget(other.gameObject);
         }
-        else if (other.CompareTag("Enemy"))
+        else if (other.CompareTag("Enemy") && other.GetComponent<OrcEnemyController>() != null)
         {
-            // Only the most recent enemy to enter is remembered; a player entering before any
-            // enemy throws on the null reference.
+            // Only the most recent orc to enter is remembered; a player entering before any
+            // orc throws on the null reference.
             enemy = other.gameObject;
         }
     }

@@ -29,7 +29,8 @@ public class Harmful : MonoBehaviour
      protected virtual void Start()
     {
         Collider = gameObject.GetComponent<Collider>();
-        SenderDamageSystem = this.GetComponentInParent<DamageSystem>();
+        // A sender handed in (a projectile's shooter) is kept; a weapon without one takes its owner's.
+        if (SenderDamageSystem == null) SenderDamageSystem = this.GetComponentInParent<DamageSystem>();
         RootMessage = null;
     }
 

@@ -10,7 +10,10 @@ public class OnlineMenu : MonoBehaviourPunCallbacks
         PhotonNetwork.OfflineMode = false;
         // Scenes loaded by the master client are followed by the other clients.
         PhotonNetwork.AutomaticallySyncScene = true;
-        PhotonNetwork.ConnectUsingSettings();
+        // Back from a match the client is still connected and no OnConnectedToMaster comes, so
+        // the lobby is joined here.
+        if (!PhotonNetwork.ConnectUsingSettings() && !PhotonNetwork.InLobby)
+            PhotonNetwork.JoinLobby();
     }
 
     public override void OnConnectedToMaster()

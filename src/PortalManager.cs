@@ -44,10 +44,12 @@ public class PortalManager : MonoBehaviour
         Vector3 PortalDestination;
 
         
-        float x = enteringPortalPos.x;
+        // Positions from cell (0, 0), which MazeScript places half a wall before toPreviousMiddlewall.
+        float x = enteringPortalPos.x - toPreviousMiddlewall.x + WallSize / 2;
+        float z = enteringPortalPos.z - toPreviousMiddlewall.z + WallSize / 2;
         // Node ID from position, e.g. z=20, x=30, MazeLength=10, WallSize=10 gives 20*10/10 +
         // 30/10 = 23.
-        int nodeID = (int) (enteringPortalPos.z * MazeLength /  WallSize + x / WallSize);
+        int nodeID = (int) (z * MazeLength /  WallSize + x / WallSize);
         
         int destinationIndex = 0;
         if (!LinkedNodes.TryGetValue(nodeID, out destinationIndex))

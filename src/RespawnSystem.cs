@@ -62,7 +62,7 @@ public class RespawnSystem : MonoBehaviourPun
         // The player is moved before being revived and healed, so it comes back at the new spot.
         gameObject.transform.position = RespawnLocation;
         deathSystem.Revive();
-        healthSystem.Heal(healthSystem.maxHealth);
+        healthSystem.Heal(healthSystem.maxHealth - healthSystem.currentHealth);
     }
 
 }

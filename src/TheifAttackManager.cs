@@ -140,6 +140,8 @@ public class TheifAttackManager : MonoBehaviourPun, IAttackManager
         ThiefPlayerMovement.SecondaryAbilityPhase2 = true;
         playerAnimation.OnSecondaryPhase2(true);
         LeftSword.CurrentlyHarmful = true;
+        LeftSword.Damage = baseDamage * secondaryModifier;
+        RightSword.Damage = baseDamage * secondaryModifier;
         LeftSword.GetComponent<SphereCollider>().enabled = true;
         RightSword.GetComponent<SphereCollider>().enabled = true;
         RightSword.CurrentlyHarmful = true;

@@ -47,6 +47,9 @@ public class WitchPlayerMovement : PlayerMovement
 
         // Push player to intended direction
         rb.velocity = currentVelocity;
+
+        // Update speed given the character stats
+        speed = csmb.MovementSpeed;
     }
 
     #region Movement Methods

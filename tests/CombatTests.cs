@@ -1,4 +1,5 @@
 using System.Linq;
+using Cinemachine;
 using Example;
 using Photon.Pun;
 using UnityEngine;
@@ -56,8 +57,11 @@ namespace Game.Tests
         {
             var p = Spawn("Archer", "Warrior");
             var archer = Child(p[0]);
-            p[0].transform.rotation = Quaternion.Euler(0, 90, 0);
+            // A look turns the camera, and the aim with it.
+            p[0].GetComponentInChildren<CinemachineFreeLook>().m_XAxis.Value = 90;
+            Host.Frame();
             Vector3 forward = CameraForward(p[0]);
+            Assert.True(Angle(Vector3.right, forward) < 0.1f);
 
             archer.SendMessage("ActivatePrimaryAbility");
             Assert.Empty(Shots());
@@ -87,6 +91,24 @@ namespace Game.Tests
             Host.Run(0.2f);
             Assert.Empty(Shots());
             Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void AnArrowNeverHurtsItsShooterAndAnEnemyItHitsTurnsOnThem()
+        {
+            var p = Spawn("Archer");
+            Host.Build(() => Builders.Obj("EnemyManager").Add<EnemyManager>());
+            var enemy = PhotonNetwork.Instantiate("Human", new Vector3(2, 0, 0), Quaternion.identity);
+            Child(p[0]).SendMessage("ActivatePrimaryAbility");
+            Child(p[0]).SendMessage("DeactivatePrimaryAbility");
+            var arrow = Assert.Single(Shots());
+            Host.Frame();
+
+            Touch(arrow, p[0]);
+            Assert.Equal(80f, Health(p[0]));
+            Touch(arrow, enemy.GetComponent<BoxCollider>());
+            Assert.Equal(38f, Health(enemy));
+            Assert.Same(p[0], enemy.GetComponent<EnemyController>().Get("target"));
         }
 
         [Fact]
@@ -123,13 +145,14 @@ namespace Game.Tests
             Vector3 facing = p[0].transform.forward;
             Host.Frame(Time.fixedDeltaTime);
             Assert.True(Vector3.Distance(facing * 24, body.velocity) < 0.001f);
-            Dash(64, 0);
+            // Each sword deals 6 base times the secondary multiplier 2.
+            Dash(58, 0);
             var dropped = Assert.Single(Object.FindObjectsOfType<KeyObjectCollider>());
             Assert.Equal(thief.transform.position + Vector3.up, dropped.transform.position);
 
             thief.SendMessage("DeactivateSecondaryAbility");
             keys.SetKeyCount(1);
-            Dash(64, 1);
+            Dash(58, 1);
 
             var sword = p[1].GetComponentInChildren<WarriorAttackManager>();
             Child(p[1]).SendMessage("ActivatePrimaryAbility");

@@ -267,8 +267,11 @@ namespace Game.Tests
             stands[0].SendMessage("OnTriggerEnter", orcBody);
             Assert.Equal(locs[0], Destination(orc));
 
+            // The orc sees only through its tile; another enemy walking in leaves it the chaser.
+            Assert.Null(orc.GetComponentInChildren<SightManager>());
             var enter = pedestal.transform.Find("Enter").gameObject;
             enter.SendMessage("OnTriggerEnter", orcBody);
+            enter.SendMessage("OnTriggerEnter", Enemy("Human", new Vector3(0, 0, 30)).GetComponent<Collider>());
             animator.SetState(0, "Run", "Run");
             player.transform.position = new Vector3(0, 0, 150);
             enter.SendMessage("OnTriggerEnter", body);
@@ -325,7 +328,8 @@ namespace Game.Tests
             Assert.Equal(goblin.transform.position, arrow.transform.position);
             Host.Frame();
             var rb = arrow.GetComponent<Rigidbody>();
-            Assert.True(rb.velocity.x > 0 && rb.velocity.y > 0);
+            Assert.Equal(10f, rb.velocity.x, 3);
+            Assert.True(rb.velocity.y > 0);
             float rise = rb.velocity.y;
             Host.Run(12f);
             Assert.True(arrow.transform.forward.y < 0 && rb.velocity.y < rise);

@@ -150,6 +150,11 @@ namespace Game.Tests
             Assert.Equal(new[] { "meat_6 x2", "mushroom x1", "Onion x1" }, inventory.slots.Take(3).Select(Shown));
             Assert.Equal((110f, 6.25f, 13f), (stats.Hp, stats.MovementSpeed, stats.Damage));
             Assert.Equal(110f, player.GetComponent<PlayerHealthSystem>().maxHealth);
+            // The player moves at the raised speed from the next physics step on.
+            player.GetComponent<AbilityManager>().OnMove(new InputAction.CallbackContext(new Vector2(0, 1), InputActionPhase.Performed));
+            Host.Frame(Time.fixedDeltaTime);
+            Host.Frame(Time.fixedDeltaTime);
+            Assert.Equal(6.25f, player.GetComponent<Rigidbody>().velocity.z, 3);
             Assert.Empty(Host.Errors);
         }
     }

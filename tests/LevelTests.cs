@@ -25,7 +25,7 @@ namespace Game.Tests
         private static CharacterSelectUIController Selection()
         {
             Host.LoadScene("CharacterSelection");
-            Host.Frame();
+            Host.Frames(2);
             return Object.FindObjectOfType<CharacterSelectUIController>();
         }
 
@@ -41,6 +41,14 @@ namespace Game.Tests
 
         private static float RingAngle(CharacterSelectUIController selector, float y)
             => Quaternion.Angle(Quaternion.Euler(0, y, 0), selector.transform.Find("Characters").rotation);
+
+        // The model on screen that stands in front of the ring, facing the camera.
+        private static string InFront(CharacterSelectUIController selector)
+        {
+            Transform ring = selector.transform.Find("Characters");
+            Assert.All(ring.Cast<Transform>(), m => Assert.Equal(8f, m.localPosition.magnitude, 3));
+            return ring.Cast<Transform>().Single(m => Vector3.Distance(ring.position + new Vector3(0, 0, -8), m.position) < 0.05f).name;
+        }
 
         // A Warrior spawned the game's way, then the maze level, framed until the maze is placed.
         // Seed 30 gives a maze with all 15 tile kinds.
@@ -62,11 +70,14 @@ namespace Game.Tests
         public void CarouselWrapsBothWaysAndStartCreatesTheChosenClassThenLoadsTheMap()
         {
             var selector = Selection();
+            Assert.Equal("Warrior(Clone)", InFront(selector));
             Assert.Equal("Mage 70 50 60 40 Magic boy", Turn(selector, selector.moveSelectorLeft));
             Assert.True(RingAngle(selector, 270) < 0.5f);
+            Assert.Equal("Witch(Clone)", InFront(selector));
             Assert.Equal("Warrior 70 20 80 80 Strong boy", Turn(selector, selector.moveSelectorRight));
             Assert.Equal("Archer 60 80 40 30 Quick boy", Turn(selector, selector.moveSelectorRight));
             Assert.True(RingAngle(selector, 90) < 0.5f);
+            Assert.Equal("Archer(Clone)", InFront(selector));
 
             selector.playerReady();
             Assert.Equal(true, PhotonNetwork.LocalPlayer.CustomProperties["isReady"]);
@@ -92,10 +103,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PauseSwapsTheHudForTheMenuAndFreezesTimeOfflineUntilResumed()
+        public void PauseSwapsTheHudForTheMenuAndFreezesTimeOfflineUntilResumedOrQuit()
         {
             var pause = Builders.SpawnPlayer("Warrior", Vector3.zero).transform.Find("Canvas/Pause").GetComponent<PauseScreen>();
             var menu = pause.GetComponent<CanvasGroup>();
+            Host.LoadScene(Builders.MazeScene);
             Host.Frame();
             Assert.False(Cursor.visible);
 
@@ -109,6 +121,13 @@ namespace Game.Tests
             pause.ResumeGame();
             Assert.Equal((1f, true, 0f, false, 1f), (pause.hud.alpha, pause.hud.blocksRaycasts, menu.alpha, menu.blocksRaycasts, Time.timeScale));
             Assert.False(Cursor.visible);
+
+            // Offline there is no room to wait for: quit goes to the main menu at once.
+            pause.OnPause(new InputAction.CallbackContext(1f, InputActionPhase.Performed));
+            pause.QuitGame();
+            Host.Frame();
+            Assert.Equal(("MainMenu", true, 1f), (Host.ActiveScene, Cursor.visible, Time.timeScale));
+            Assert.Empty(Object.FindObjectsOfType<PlayerManager>());
         }
 
         [Fact]
@@ -147,9 +166,11 @@ namespace Game.Tests
             // Four mountains a pedestal, in a row from a point beside it: offsets 0, -20, 20, -40.
             var mountains = Object.FindObjectsOfType<Transform>().Where(t => t.name == "Mountain(Clone)").Select(t => t.position).ToList();
             Assert.Equal(16, mountains.Count);
-            foreach (var (x, z, alongX) in new[] { (-14f, 6f, true), (66f, -14f, false), (86f, 66f, true), (6f, 86f, false) })
+            foreach (var (x, z, alongX) in new[] { (-14f, -124f, true), (196f, -14f, false), (86f, 196f, true), (-124f, 86f, false) })
                 foreach (float d in new[] { 0f, -20f, 20f, -40f })
                     Assert.Contains(alongX ? new Vector3(x + d, 0, z) : new Vector3(x, 0, z + d), mountains);
+            // None stands on a maze cell (-9 to 81 on both axes), counting its 20 wide base.
+            Assert.All(mountains, m => Assert.True(m.x < -19 || m.x > 91 || m.z < -19 || m.z > 91));
 
             int[] edges = { 4, 36, 44, 76 };
             Transform tiles = maze.TileList[0].transform.parent;
@@ -226,6 +247,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EveryPortalOfTheBuiltMazeLeadsAboveTheNextLinkedPortal()
+        {
+            var maze = Maze();
+            GameObject player = PlayerManager.LocalPlayerInstance;
+            List<Vector3> linked = maze.portals.MainPortals.Values.ToList();
+            PortalCollider[] portals = Object.FindObjectsOfType<PortalCollider>();
+            Assert.Equal(linked.Count, portals.Length);
+            foreach (PortalCollider portal in portals)
+            {
+                Host.Frame(15f);
+                portal.gameObject.SendMessage("OnTriggerEnter", Body);
+                Assert.Equal(linked[(linked.IndexOf(portal.transform.position) + 1) % linked.Count] + Vector3.up * 5, player.transform.position);
+            }
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
         public void EachPortalLeadsToTheNextInOrderAndTheLastBackToTheFirst()
         {
             PortalManager portals = null;
@@ -233,7 +271,8 @@ namespace Game.Tests
             portals.MazeLength = 10;
             portals.WallSize = 10;
             int[] nodes = { 23, 7, 58 };
-            Vector3 At(int n) => new Vector3(n % 10 * 10, 0, n / 10 * 10);
+            // Cells as MazeScript lays them: cell (0, 0) at -(MazeLength / 2).
+            Vector3 At(int n) => new Vector3(n % 10 * 10 - 5, 0, n / 10 * 10 - 5);
             foreach (int n in nodes) portals.MainPortals.Add(n, At(n));
             portals.LinkMainPortals();
 

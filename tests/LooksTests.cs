@@ -59,7 +59,8 @@ namespace Game.Tests
             click.GetComponent<CheckSFXVolume>().UpdateVolume();
             Assert.Equal((0.5f, 0.5f), (music[1].volume, click.volume));
             Assert.Single(music[1].played);
-            music[1].Stop();
+            // The preview has played through (1 s), so the next change plays it again.
+            Host.Run(3f);
             check.UpdateSFXVolume();
             Assert.Equal(2, music[1].played.Count);
 

@@ -27,17 +27,13 @@ namespace Game.Tests
             Host.Frame();
         }
 
-        // A fault of the game left as it is: a copy that another player owns throws from
-        // CoolDownManager.Update every frame, as its HUD's cooldown texts never start.
-        private static void OnlyKnownFaults()
-            => Assert.All(Host.Errors, e => Assert.Contains("CoolDownUI.UpdateCooldown", e));
-
         private static Hashtable Ready(bool ready) => new Hashtable { { "isReady", ready } };
 
         [Fact]
         public void SelectionShowsOnlyTheOwnSelectorAndStartsWhenEveryoneIsReady()
         {
             Host.LoadScene("CharacterSelection");
+            Host.Frame();
             var mine = Object.FindObjectOfType<CharacterSelectUIController>();
             GameObject theirs = PhotonHost.Instantiate(bob, "CharacterSelector", Vector3.zero, Quaternion.identity);
             Host.Frame();
@@ -64,14 +60,48 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AClientThatJoinedAnotherPlayersRoomChoosesOnItsOwnSelectorAndTheMastersStartCreatesItsPlayer()
+        {
+            PhotonNetwork.LeaveRoom();
+            Host.Frame();
+            Player alice = PhotonHost.OpenRoom("Alice's", "Alice");
+            PhotonNetwork.JoinRoom("Alice's");
+            Host.Frame();
+            Host.LoadScene("CharacterSelection");
+            Host.Frames(2);
+            var mine = Object.FindObjectOfType<CharacterSelectUIController>();
+            var hers = PhotonHost.Instantiate(alice, "CharacterSelector", Vector3.zero, Quaternion.identity).GetComponent<CharacterSelectUIController>();
+            Host.Frame();
+            Assert.False(PhotonNetwork.IsMasterClient);
+            Assert.True(mine.photonView.IsMine && mine.gameObject.activeSelf);
+            Assert.False(hers.gameObject.activeSelf);
+
+            mine.moveSelectorRight();
+            mine.playerReady();
+            Assert.Equal(true, PhotonNetwork.LocalPlayer.CustomProperties["isReady"]);
+            // Alice readies on her own selector; her class reaches this client through its copy.
+            PhotonHost.SetProperties(alice, Ready(true));
+            hers.photonView.RPC("SetPlayerClass", RpcTarget.All, "Witch", alice.ActorNumber);
+            mine.startGame();
+            Assert.Empty(Object.FindObjectsOfType<PlayerManager>());
+
+            hers.photonView.RPC("CreatePlayer", RpcTarget.All);
+            GameObject herPlayer = PhotonHost.Instantiate(alice, "PlayerCharacter", Vector3.one, Quaternion.identity);
+            Assert.True(PlayerManager.LocalPlayerInstance.transform.Find("Archer").gameObject.activeSelf);
+            Assert.True(herPlayer.transform.Find("Witch").gameObject.activeSelf);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
         public void BackToMainMenuLeavesTheRoom()
         {
             Host.LoadScene("CharacterSelection");
-            Host.Frame();
+            Host.Frames(2);
             Object.FindObjectOfType<CharacterSelectUIController>().backToMainMenu();
             Host.Frame();
             Assert.False(PhotonNetwork.InRoom);
             Assert.Equal(new[] { bob }, PhotonHost.Room("Room").Players.Values);
+            Assert.Equal("MainMenu", Host.ActiveScene);
         }
 
         [Fact]
@@ -90,6 +120,8 @@ namespace Game.Tests
             Assert.True(Cursor.visible);
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal("MainMenu", Host.ActiveScene);
+            // The room's networked objects went with it: the next match makes a fresh player.
+            Assert.Empty(Object.FindObjectsOfType<PlayerManager>());
         }
 
         [Fact]
@@ -112,7 +144,7 @@ namespace Game.Tests
             Assert.Equal(maze.TileList[6].transform.position, his.transform.position);
             Assert.Equal(his.transform.position, his.GetComponent<RespawnSystem>().RespawnLocation);
             Assert.Equal("Untagged", maze.TileList[6].tag);
-            OnlyKnownFaults();
+            Assert.Empty(Host.Errors);
         }
 
         [Fact]
@@ -130,7 +162,7 @@ namespace Game.Tests
             // The copy keeps the owner's value while its own regeneration would heal it.
             Host.Run(5f);
             Assert.Equal((70f, 70f), (copyHealth.currentHealth, copyHealth.healthBar.slider.value));
-            OnlyKnownFaults();
+            Assert.Empty(Host.Errors);
         }
     }
 }

@@ -65,6 +65,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BackFromAMatchStillConnectedShowJoinsTheLobbyAndListsTheRooms()
+        {
+            PhotonNetwork.ConnectUsingSettings();
+            Host.Frame();
+            PhotonNetwork.JoinOrCreateRoom("Match", new RoomOptions(), TypedLobby.Default);
+            Host.Frame();
+            PhotonNetwork.LeaveRoom();
+            Host.Frame();
+            PhotonHost.OpenRoom("Alpha", "Bob");
+
+            ShowOnline();
+            Assert.True(PhotonNetwork.InLobby);
+            Assert.Equal(new[] { "Alpha, 8" }, Rows(rooms.CreateOrJoinRoomCanvas.GetComponentInChildren<RoomListingsMenu>()));
+        }
+
+        [Fact]
         public void CreatingARoomStoresTheMapAndShowsTheRoomPanelWithTheMastersHelp()
         {
             ShowOnline();

@@ -31,22 +31,25 @@ namespace Game.Tests
             var player = Spawn("Warrior");
             var abilities = player.GetComponent<AbilityManager>();
             var body = player.GetComponent<Rigidbody>();
-            player.transform.Find("Camera").localRotation = Quaternion.Euler(0, 90, 0);
-
-            abilities.OnMove(In(new Vector2(0, 1)));
-            Host.Frame(Time.fixedDeltaTime);
-            Assert.Equal(6f, body.velocity.x, 3);
-            Assert.Equal(0f, body.velocity.z, 3);
-            Assert.InRange(player.transform.eulerAngles.y, 1f, 89f);
-
-            abilities.OnJump(In(1f));
-            Assert.Equal(10f, body.velocity.y, 3);
-
             var look = player.GetComponentInChildren<Player3rdPersonCamera>();
             var freeLook = look.GetComponent<CinemachineFreeLook>();
             look.OnLook(In(new Vector2(3, 4)));
             Assert.Equal(0.6f * 180 * 0.5f * Time.deltaTime, freeLook.m_XAxis.Value, 4);
             Assert.Equal(-0.8f * 0.5f * Time.deltaTime, freeLook.m_YAxis.Value, 4);
+
+            // The camera looks along +x; a held move right runs along -z while the body turns to it.
+            freeLook.m_XAxis.Value = 90;
+            Host.Frame();
+            abilities.OnMove(In(new Vector2(1, 0)));
+            for (int i = 0; i < 50; i++)
+            {
+                Host.Frame(Time.fixedDeltaTime);
+                Assert.True(Vector3.Distance(new Vector3(0, 0, -6), body.velocity) < 0.001f);
+            }
+            Assert.InRange(player.transform.eulerAngles.y, 179f, 181f);
+
+            abilities.OnJump(In(1f));
+            Assert.Equal(10f, body.velocity.y, 3);
 
             var cooldowns = player.GetComponent<CoolDownManager>();
             abilities.OnPrimaryAttack(In(1f));
@@ -129,7 +132,8 @@ namespace Game.Tests
             player.GetPhotonView().RPC("SetRespawnLocation", RpcTarget.All, new Vector3(3, 1, 3));
             player.transform.position = new Vector3(-2, 0, 0);
 
-            Hit(player, 100);
+            // An overkill still comes back at full health.
+            Hit(player, 400);
             Host.Frame(Time.fixedDeltaTime);
             Assert.True(death.isDead);
             Assert.False(body.useGravity);
@@ -148,6 +152,7 @@ namespace Game.Tests
             Assert.True(animator.GetBool("isAlive"));
             Assert.Equal(new Vector3(3, 1, 3), player.transform.position);
             Assert.Equal(100f, player.GetComponent<PlayerHealthSystem>().currentHealth);
+            Assert.Equal(100f, player.GetComponent<PlayerHealthSystem>().healthBar.slider.value);
             Assert.Empty(Host.Errors);
         }
 
@@ -161,6 +166,7 @@ namespace Game.Tests
             {
                 pedestal = Object.Instantiate(Resources.Load<GameObject>("Pedestal0"), new Vector3(20, 0, 0), Quaternion.identity);
                 end = Object.Instantiate(Resources.Load<GameObject>("EndTile"), new Vector3(0, 0, 20), Quaternion.identity);
+                Builders.Obj("LeaveRoomManager").Add<LeaveRoomManager>();
             });
             Host.Frame();
             Assert.True(PhotonNetwork.InRoom);
@@ -203,6 +209,8 @@ namespace Game.Tests
             Assert.True(PhotonNetwork.InRoom);
             Host.Run(0.2f);
             Assert.False(PhotonNetwork.InRoom);
+            Assert.Equal("MainMenu", Host.ActiveScene);
+            Assert.True(player == null);
             Assert.Empty(Host.Errors);
         }
     }

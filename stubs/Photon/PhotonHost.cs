@@ -48,6 +48,7 @@ namespace Photon.Pun
         {
             PhotonNetwork.offlineMode = PhotonNetwork.connected = false;
             PhotonNetwork.answers.Clear();
+            PhotonNetwork.instantiated.Clear();
             PhotonNetwork.targets.Clear();
             PhotonNetwork.LocalPlayer = new Player(-1, "");
             PhotonNetwork.CurrentRoom = null;

@@ -18,6 +18,7 @@ namespace Photon.Pun
     {
         internal static readonly List<MonoBehaviourPunCallbacks> targets = new List<MonoBehaviourPunCallbacks>();
         internal static readonly Queue<Action> answers = new Queue<Action>();
+        internal static readonly List<GameObject> instantiated = new List<GameObject>();
         internal static bool offlineMode, connected;
         internal static int lastViewId;
 
@@ -133,19 +134,33 @@ namespace Photon.Pun
             Callback(t => t.OnJoinedRoom());
         }
 
+        // Offline the local room, if any, is left at once.
         public static bool LeaveRoom(bool becomeInactive = true)
         {
+            if (offlineMode)
+            {
+                Left();
+                return true;
+            }
             if (!InRoom) return false;
             Answer(() =>
             {
                 if (CurrentRoom == null) return;
-                if (!offlineMode) GameServer.Leave(CurrentRoom, LocalPlayer);
-                CurrentRoom = null;
-                LocalPlayer.ActorNumber = offlineMode ? 1 : -1;
-                Callback(t => t.OnLeftRoom());
-                if (!offlineMode) Callback(t => t.OnConnectedToMaster());
+                GameServer.Leave(CurrentRoom, LocalPlayer);
+                LocalPlayer.ActorNumber = -1;
+                Left();
+                Callback(t => t.OnConnectedToMaster());
             });
             return true;
+        }
+
+        // Automatic clean-up: the room's networked objects go with it, then OnLeftRoom.
+        private static void Left()
+        {
+            CurrentRoom = null;
+            foreach (GameObject go in instantiated) UnityEngine.Object.Destroy(go);
+            instantiated.Clear();
+            Callback(t => t.OnLeftRoom());
         }
 
         public static void LoadLevel(string levelName) => UnityEngine.SceneManagement.SceneManager.LoadScene(levelName);
@@ -162,14 +177,16 @@ namespace Photon.Pun
                 Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder.");
                 return null;
             }
-            return (GameObject)Engine.Clone(prefab, null, false, position, rotation, clone =>
+            var made = (GameObject)Engine.Clone(prefab, null, false, position, rotation, clone =>
             {
+                instantiated.Add(clone);
                 foreach (PhotonView view in clone.GetComponentsInChildren<PhotonView>(true))
                 {
                     view.ownerActorNr = actorNumber;
                     view.ViewID = actorNumber * 1000 + ++lastViewId;
                 }
             });
+            return made;
         }
 
         public static bool SetPlayerCustomProperties(Hashtable customProperties) => LocalPlayer.SetCustomProperties(customProperties);

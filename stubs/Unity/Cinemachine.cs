@@ -1,16 +1,32 @@
-// Stand-in for the Cinemachine package: the free-look camera's axes and the vector helper that
-// src uses. No camera rig is driven.
+// Stand-in for the Cinemachine package: the free-look camera's axes, which place the player's
+// camera after Update as the rig does, and the vector helper that src uses.
 namespace Cinemachine
 {
+    using UnityEngine;
+
     public struct AxisState
     {
         public float Value;
     }
 
-    public class CinemachineFreeLook : UnityEngine.Behaviour
+    public class CinemachineFreeLook : MonoBehaviour
     {
         public AxisState m_XAxis;
         public AxisState m_YAxis;
+        public Transform Follow;
+
+        // Host-set (in Unity the CinemachineBrain on the camera): the camera that this rig places,
+        // and where it stands from the followed body at yaw 0.
+        public Camera Camera;
+        public Vector3 Offset;
+
+        // The camera's yaw comes from the x axis, not from the body's turn.
+        private void LateUpdate()
+        {
+            if (Follow == null || Camera == null) return;
+            Quaternion yaw = Quaternion.Euler(0f, m_XAxis.Value, 0f);
+            Camera.transform.SetPositionAndRotation(Follow.position + yaw * Offset, yaw);
+        }
     }
 }
 

@@ -57,17 +57,23 @@ namespace UnityEngine
         // Host-visible: every clip started on this source, in order.
         public readonly List<AudioClip> played = new List<AudioClip>();
 
-        public bool isPlaying { get; private set; }
+        private bool playing;
+        private float endsAt;
+
+        // A looping source plays until stopped or paused; another stops once its clip has played through.
+        public bool isPlaying => playing && (loop || Time.time < endsAt);
 
         public void Play()
         {
-            isPlaying = clip != null;
-            if (clip != null) played.Add(clip);
+            playing = clip != null;
+            if (clip == null) return;
+            played.Add(clip);
+            endsAt = Time.time + clip.length;
         }
 
-        public void Stop() => isPlaying = false;
+        public void Stop() => playing = false;
 
-        public void Pause() => isPlaying = false;
+        public void Pause() => playing = false;
 
         public void PlayOneShot(AudioClip oneShot)
         {

@@ -82,6 +82,8 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
+        // Host-set when it makes the clip: seconds that one play lasts.
+        public float length;
     }
 
     public class RuntimeAnimatorController : Object

@@ -1,11 +1,17 @@
+using Photon.Pun;
 using UnityEngine;
 
 namespace Com.MyCompany.MyGame
 {
     /// <summary>
-    /// Scene object that the character selection screen can be pointed at.
+    /// Character selection scene object: every client makes its own selector, owned by it, when the
+    /// scene starts.
     /// </summary>
     public class GameNetworkManager : MonoBehaviour
     {
+        void Start()
+        {
+            PhotonNetwork.Instantiate("CharacterSelector", Vector3.zero, Quaternion.identity);
+        }
     }
 }
