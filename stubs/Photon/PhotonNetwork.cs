@@ -177,7 +177,7 @@ namespace Photon.Pun
                 Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder.");
                 return null;
             }
-            var made = (GameObject)Engine.Clone(prefab, null, false, position, rotation, clone =>
+            return (GameObject)Engine.Clone(prefab, null, false, position, rotation, clone =>
             {
                 instantiated.Add(clone);
                 foreach (PhotonView view in clone.GetComponentsInChildren<PhotonView>(true))
@@ -186,7 +186,6 @@ namespace Photon.Pun
                     view.ViewID = actorNumber * 1000 + ++lastViewId;
                 }
             });
-            return made;
         }
 
         public static bool SetPlayerCustomProperties(Hashtable customProperties) => LocalPlayer.SetCustomProperties(customProperties);
