@@ -55,9 +55,6 @@ public class ArcherPlayerMovement : PlayerMovement
 
         // Push player to intended direction
         rb.velocity = currentVelocity;
-
-        // Update speed given the character stats
-        speed = csmb.MovementSpeed;
     }
 
     #region Movement Methods

@@ -5,7 +5,7 @@ using Photon.Pun;
 public class PlayerMovement : MonoBehaviourPun
 {
     public Camera playerCamera; // Main camera of the player
-    protected float speed;  // Speed of player
+    protected float speed => csmb.MovementSpeed;  // Speed of player, as the character stats give it
     protected float jumpForce;  // Force to be used when player jumps
     protected bool isTest;  // Flag to indicate if the current level is a test level
 
@@ -29,7 +29,6 @@ public class PlayerMovement : MonoBehaviourPun
     private void Start()
     {
         csmb = GetComponent<CharacterStatsMonoBehaviour>();    // Grab Character Stat script
-        speed = csmb.MovementSpeed;   // Grab character's movement speed from character stats
         jumpForce = 10f;    // Determines force of character's jump
         rb = GetComponentInParent<Rigidbody>(); // Grab main rigidbody
         abilityManager = GetComponentInParent<AbilityManager>();    // Grab ability manager
@@ -115,9 +114,6 @@ public class PlayerMovement : MonoBehaviourPun
 
         // Push player to intended direction
         rb.velocity = currentVelocity;
-
-        // Update speed given the character stats
-        speed = csmb.MovementSpeed;
     }
 
     // Rotate player to face the direction of inputed movement

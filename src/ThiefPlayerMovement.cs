@@ -57,9 +57,6 @@ public class ThiefPlayerMovement : PlayerMovement
 
         // Push player to intended direction
         rb.velocity = currentVelocity;
-
-        // Update speed given the character stats
-        speed = csmb.MovementSpeed;
     }
 
     // Add tertiary to base player movement

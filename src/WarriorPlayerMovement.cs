@@ -53,9 +53,6 @@ public class WarriorPlayerMovement : PlayerMovement
 
         // Push player to intended direction
         rb.velocity = currentVelocity;
-
-        // Update speed given the character stats
-        speed = csmb.MovementSpeed;
     }
 
     // Add tertiary to base player movement

@@ -47,9 +47,6 @@ public class WitchPlayerMovement : PlayerMovement
 
         // Push player to intended direction
         rb.velocity = currentVelocity;
-
-        // Update speed given the character stats
-        speed = csmb.MovementSpeed;
     }
 
     #region Movement Methods
