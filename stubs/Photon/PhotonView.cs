@@ -68,7 +68,7 @@ namespace Photon.Pun
         public Player Owner => OwnerActorNr == PhotonNetwork.LocalPlayer.ActorNumber ? PhotonNetwork.LocalPlayer
             : PhotonNetwork.CurrentRoom != null && PhotonNetwork.CurrentRoom.Players.TryGetValue(OwnerActorNr, out Player p) ? p : null;
 
-        public bool IsMine => PhotonNetwork.OfflineMode || (ownerActorNr == 0 ? PhotonNetwork.IsMasterClient : ownerActorNr == PhotonNetwork.LocalPlayer.ActorNumber);
+        public bool IsMine => PhotonNetwork.OfflineMode || OwnerActorNr == PhotonNetwork.LocalPlayer.ActorNumber;
 
         // Targets that include this client run the [PunRPC] method on this object's components at once.
         public void RPC(string methodName, RpcTarget target, params object[] parameters)
