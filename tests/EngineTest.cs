@@ -3,6 +3,7 @@ using System.Linq;
 using Example;
 using Photon.Pun;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -36,6 +37,9 @@ namespace Game.Tests
             Host.Frame();
             return players;
         }
+
+        // An input action performed with that value.
+        protected static InputAction.CallbackContext In(object value) => new InputAction.CallbackContext(value, InputActionPhase.Performed);
 
         protected static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 

@@ -43,14 +43,12 @@ namespace Game.Tests
             return data.GetComponent<Image>().sprite.name + " x" + data.GetComponentInChildren<TextMeshProUGUI>().text;
         }
 
-        private static InputAction.CallbackContext Press => new InputAction.CallbackContext(1f, InputActionPhase.Performed);
-
         [Fact]
         public void InventoryTogglesStacksPickupsAndClearsASlotUsedUp()
         {
-            inventory.onDisplayInventory(Press);
+            inventory.onDisplayInventory(In(1f));
             Assert.Equal((1f, true), (inventory.canvasGroup.alpha, inventory.canvasGroup.blocksRaycasts));
-            inventory.onDisplayInventory(Press);
+            inventory.onDisplayInventory(In(1f));
             Assert.Equal((0f, false), (inventory.canvasGroup.alpha, inventory.canvasGroup.blocksRaycasts));
 
             inventory.pickUpItem(0);
@@ -98,7 +96,7 @@ namespace Game.Tests
             Assert.Equal("banana x1", Shown(hotbar.slots[0]));
             Assert.Equal(new[] { 0 }, inventory.inven.Select(i => i.item_Id));
 
-            hotbar.OnUseItemOne(Press);
+            hotbar.OnUseItemOne(In(1f));
             Assert.False(hotbar.slots[0].hasItem);
             Assert.Empty(inventory.inven);
             Host.Run(1.4f);
@@ -119,7 +117,7 @@ namespace Game.Tests
             var damage = player.GetComponent<DamageSystem>();
             var health = player.GetComponent<PlayerHealthSystem>();
             Touch("Egg");
-            hotbar.OnUseItemOne(Press);
+            hotbar.OnUseItemOne(In(1f));
             Host.Run(4.9f);
             damage.AddDammage(new DamageCombatMessage { Damage = 30 });
             Assert.Equal(100f, health.currentHealth);
@@ -127,10 +125,10 @@ namespace Game.Tests
             Assert.False(damage.isInvul);
 
             damage.AddDammage(new DamageCombatMessage { Damage = 30 });
-            hotbar.OnUseItemOne(Press);
+            hotbar.OnUseItemOne(In(1f));
             Assert.Equal(70f, health.currentHealth);
             Touch("EnergyDrink");
-            hotbar.OnUseItemOne(Press);
+            hotbar.OnUseItemOne(In(1f));
             Assert.Equal(95f, health.currentHealth);
             Assert.True(hotbar.particles[2].activeSelf);
             Assert.Empty(Host.Errors);
@@ -151,7 +149,7 @@ namespace Game.Tests
             Assert.Equal((110f, 6.25f, 13f), (stats.Hp, stats.MovementSpeed, stats.Damage));
             Assert.Equal(110f, player.GetComponent<PlayerHealthSystem>().maxHealth);
             // The player moves at the raised speed from the next physics step on.
-            player.GetComponent<AbilityManager>().OnMove(new InputAction.CallbackContext(new Vector2(0, 1), InputActionPhase.Performed));
+            player.GetComponent<AbilityManager>().OnMove(In(new Vector2(0, 1)));
             Host.Frame(Time.fixedDeltaTime);
             Host.Frame(Time.fixedDeltaTime);
             Assert.Equal(6.25f, player.GetComponent<Rigidbody>().velocity.z, 3);

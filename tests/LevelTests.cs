@@ -5,7 +5,6 @@ using Photon.Pun;
 using TMPro;
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
 
@@ -111,7 +110,7 @@ namespace Game.Tests
             Host.Frame();
             Assert.False(Cursor.visible);
 
-            pause.OnPause(new InputAction.CallbackContext(1f, InputActionPhase.Performed));
+            pause.OnPause(In(1f));
             Assert.Equal((0f, false, 1f, true, 0f), (pause.hud.alpha, pause.hud.blocksRaycasts, menu.alpha, menu.blocksRaycasts, Time.timeScale));
             Assert.True(Cursor.visible);
             float time = Time.time;
@@ -123,7 +122,7 @@ namespace Game.Tests
             Assert.False(Cursor.visible);
 
             // Offline there is no room to wait for: quit goes to the main menu at once.
-            pause.OnPause(new InputAction.CallbackContext(1f, InputActionPhase.Performed));
+            pause.OnPause(In(1f));
             pause.QuitGame();
             Host.Frame();
             Assert.Equal(("MainMenu", true, 1f), (Host.ActiveScene, Cursor.visible, Time.timeScale));

@@ -4,7 +4,6 @@ using ExitGames.Client.Photon;
 using Photon.Pun;
 using Photon.Realtime;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using Xunit;
 
 namespace Game.Tests
@@ -110,7 +109,7 @@ namespace Game.Tests
             var pause = Builders.SpawnPlayer("Warrior", Vector3.zero).transform.Find("Canvas/Pause").GetComponent<PauseScreen>();
             Host.LoadScene(Builders.MazeScene);
             Host.Frame();
-            pause.OnPause(new InputAction.CallbackContext(1f, InputActionPhase.Performed));
+            pause.OnPause(In(1f));
             Assert.Equal((0f, 1f, 1f), (pause.hud.alpha, pause.GetComponent<CanvasGroup>().alpha, Time.timeScale));
 
             Cursor.visible = false;

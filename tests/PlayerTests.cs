@@ -4,7 +4,6 @@ using Example;
 using Photon.Pun;
 using Photon.Realtime;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
 
@@ -12,8 +11,6 @@ namespace Game.Tests
 {
     public class PlayerTests : EngineTest
     {
-        private static InputAction.CallbackContext In(object value) => new InputAction.CallbackContext(value, InputActionPhase.Performed);
-
         private static GameObject Spawn(string className) => SpawnOnFloor(className)[0];
 
         private static Collider Body(GameObject player) => player.GetComponentInChildren<MeshCollider>();
