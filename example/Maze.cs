@@ -119,9 +119,6 @@ namespace Example
             teleport.Add<TeleportLayer>().maze = maze;
             Box(teleport, new Vector3(2000f, 1f, 2000f), true);
 
-            // The enemies' health bars (billboard) face the camera tagged MainCamera.
-            Obj("Main Camera", null, "MainCamera").Add<Camera>();
-
             // Sends the players back to the main menu once they leave the room.
             Obj("LeaveRoomManager").Add<LeaveRoomManager>();
         }

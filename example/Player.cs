@@ -87,7 +87,8 @@ namespace Example
             wand.Add<ProjectileSpawner>();
 
             // AbilityManager finds the camera under the player; the free look places it each frame.
-            var cam = Obj("Camera", root.transform);
+            // The enemies' health bars (billboard) face it as the camera tagged MainCamera.
+            var cam = Obj("Camera", root.transform, "MainCamera");
             cam.transform.localPosition = new Vector3(0, 3, -6);
             var freeLook = Obj("FreeLook", root.transform).Add<Player3rdPersonCamera>().GetComponent<CinemachineFreeLook>();
             freeLook.Follow = root.transform;

@@ -76,6 +76,10 @@ public class CharacterSelectUIController : MonoBehaviourPun
 
         btn_start.transform.gameObject.SetActive(false);
         btn_ready.transform.gameObject.SetActive(true);
+        // The player's properties outlive the room, so this visit's own selector starts not ready.
+        if (photonView.IsMine){
+            PhotonNetwork.SetPlayerCustomProperties(new Hashtable { { "isReady", false } });
+        }
 
         if (!PhotonNetwork.OfflineMode){
             // Each client owns one controller; copies owned by other players are hidden so only

@@ -106,8 +106,10 @@ public class Harmful : MonoBehaviour
 
             if (SenderDamageSystem != damageSystem && damageSystem != null)
             {
-                // Particle hits leave Attacker unset.
-                DamageCombatMessage msg = new DamageCombatMessage { RootMessage = RootMessage, DamageType = DamageType, Damage = Damage };
+                DamageCombatMessage msg = new DamageCombatMessage { RootMessage = RootMessage, DamageType = DamageType, Damage = Damage,
+                                                                    Attacker = null };
+                if (SenderDamageSystem != null)
+                    msg.Attacker = SenderDamageSystem.gameObject;
                 print(msg);
                 damageSystem.AddDammage(msg);
             }

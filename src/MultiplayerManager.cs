@@ -11,6 +11,9 @@ public class MultiplayerManager : MonoBehaviour
     void Start()
     {
         DontDestroyOnLoad(gameObject);
+        // Each visit brings a new flag; the ones kept from earlier visits go.
+        foreach (MultiplayerManager other in FindObjectsOfType<MultiplayerManager>())
+            if (other != this) Destroy(other.gameObject);
         // Reset to false on Start.
         multi = false;
     }

@@ -8,7 +8,7 @@ public class SafePointManager : MonoBehaviour
     public bool isOccupied;
     public GameObject enemy;
 
-    void Start()
+    void Awake()
     {
         isOccupied = false;
     }

@@ -166,6 +166,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEnemyHitByTheIceShardsParticlesTurnsOnTheWitch()
+        {
+            var p = Spawn("Witch");
+            Host.Build(() => Builders.Obj("EnemyManager").Add<EnemyManager>());
+            var enemy = PhotonNetwork.Instantiate("Human", new Vector3(2, 0, 0), Quaternion.identity);
+            Child(p[0]).SendMessage("ActivateSecondaryAbility");
+            Host.Frame();
+            GameObject.Find("IceShard(Clone)").SendMessage("OnParticleCollision", enemy);
+            Assert.Equal(36.5f, Health(enemy));
+            Assert.Same(p[0], enemy.GetComponent<EnemyController>().Get("target"));
+        }
+
+        [Fact]
         public void WitchFiresOnReleaseHoldsAnIceShardAheadAndHidesInvulnerableDuringHerTertiary()
         {
             var p = Spawn("Witch");
@@ -241,11 +254,7 @@ namespace Game.Tests
         public void AnEnemyHitByAPlayerTurnsOnThemAndItsBarColourFollowsTheGradient()
         {
             var p = Spawn("Warrior");
-            Host.Build(() =>
-            {
-                Builders.Obj("EnemyManager").Add<EnemyManager>();
-                Builders.Obj("Main Camera", null, "MainCamera").Add<Camera>();
-            });
+            Host.Build(() => Builders.Obj("EnemyManager").Add<EnemyManager>());
             var enemy = PhotonNetwork.Instantiate("Human", new Vector3(2, 0, 0), Quaternion.identity);
             Host.Frame();
             var bar = enemy.GetComponentInChildren<EnemyHealthBar>();

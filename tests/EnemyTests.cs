@@ -21,7 +21,7 @@ namespace Game.Tests
             body = player.transform.Find("Warrior").GetComponent<Collider>();
         }
 
-        // A built nav mesh, the EnemyManager, the camera the health bars face, and tiles (tagged Tile unless said) with their safe points.
+        // A built nav mesh, the EnemyManager, and tiles (tagged Tile unless said) with their safe points.
         private void Arena(params (Vector3 at, string tag)[] tiles)
         {
             Host.Build(() =>
@@ -30,7 +30,6 @@ namespace Game.Tests
                 manager.enemyNormPrefabs = new List<GameObject> { Resources.Load<GameObject>("Human") };
                 manager.enemyElitePrefabs = new List<GameObject> { Resources.Load<GameObject>("Orc") };
                 Builders.Obj("NavMesh").Add<NavMeshSurface>().BuildNavMesh();
-                Builders.Obj("Main Camera", null, "MainCamera").Add<Camera>();
                 foreach (var (at, tag) in tiles) ((GameObject)Object.Instantiate(Resources.Load("Tile0"), at, Quaternion.identity)).tag = tag;
             });
             Host.Frame();
@@ -110,6 +109,19 @@ namespace Game.Tests
             Assert.InRange(manager.numEnemies, 11, 60);
             Assert.Equal(manager.numEnemies - 10, enemies.Count - 60);
             Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void APointMarkedInTheFrameItsTileIsPlacedKeepsItsOneEnemy()
+        {
+            Arena();
+            var tile = (GameObject)Object.Instantiate(Resources.Load("Tile0"), new Vector3(0, 0, 20), Quaternion.identity);
+            tile.tag = "Tile";
+            manager.GetSpawnLocation();
+            while (manager.numEnemies == 0) manager.Spawn();
+            Host.Frames(60);
+            Assert.Equal(2, manager.numEnemies);
+            Assert.All(tile.GetComponentsInChildren<SafePointManager>(), p => Assert.True(p.isOccupied));
         }
 
         [Fact]

@@ -102,6 +102,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheNextVisitReadsItsOwnMultiplayerFlag()
+        {
+            Selection();
+            GameObject.Find("Multiplayer").GetComponent<MultiplayerManager>().multi = true;
+            var selector = Selection();
+            selector.playerReady();
+            selector.startGame();
+            Assert.Single(Object.FindObjectsOfType<MultiplayerManager>());
+            Assert.Single(Object.FindObjectsOfType<PlayerManager>());
+        }
+
+        [Fact]
         public void PauseSwapsTheHudForTheMenuAndFreezesTimeOfflineUntilResumedOrQuit()
         {
             var pause = Builders.SpawnPlayer("Warrior", Vector3.zero).transform.Find("Canvas/Pause").GetComponent<PauseScreen>();

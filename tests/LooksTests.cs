@@ -119,15 +119,23 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EnemyHealthBarTurnsToTheMainCamerasFacing()
+        public void EnemyHealthBarTurnsWithThePlayersCameraAsItLooksAround()
         {
             PhotonNetwork.OfflineMode = true;
             PlayerPrefs.SetString("mapSize", "7");
+            GameObject player = SpawnPlayer("Warrior", Vector3.zero);
             Host.LoadScene(MazeScene);
             Transform bar = Spawn("EnemyHealthBar").transform.Find("Bar");
-            Transform cam = GameObject.FindGameObjectWithTag("MainCamera").transform;
-            cam.rotation = Quaternion.Euler(20, 130, 0);
             Host.Frame();
+            Transform cam = player.GetComponentInChildren<Camera>().transform;
+            Vector3 before = cam.forward;
+            var look = player.GetComponentInChildren<Player3rdPersonCamera>();
+            for (int i = 0; i < 60; i++)
+            {
+                look.OnLook(In(new Vector2(1, 0)));
+                Host.Frame();
+            }
+            Assert.True(Angle(before, cam.forward) > 30);
             Assert.True(Angle(cam.forward, bar.forward) < 0.01f);
             Assert.Empty(Host.Errors);
         }

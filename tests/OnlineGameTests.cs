@@ -59,6 +59,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AReturningPlayerIsReadyOnlyAfterPressingReadyOnThisVisitsSelector()
+        {
+            // Left from the last match: the player's properties go with it into this room.
+            PhotonNetwork.SetPlayerCustomProperties(Ready(true));
+            PhotonHost.SetProperties(bob, Ready(true));
+            Host.LoadScene("CharacterSelection");
+            Host.Frames(2);
+            Object.FindObjectOfType<CharacterSelectUIController>().startGame();
+            Host.Frame();
+            Assert.Equal("CharacterSelection", Host.ActiveScene);
+            Assert.Empty(Object.FindObjectsOfType<PlayerManager>());
+        }
+
+        [Fact]
         public void AClientThatJoinedAnotherPlayersRoomChoosesOnItsOwnSelectorAndTheMastersStartCreatesItsPlayer()
         {
             PhotonNetwork.LeaveRoom();
