@@ -21,6 +21,13 @@ namespace Game.Tests
 
         private static Projectile[] Shots() => Object.FindObjectsOfType<Projectile>();
 
+        // A Human 2 units along x, with the EnemyManager that counts it.
+        private static GameObject Human()
+        {
+            Host.Build(() => Builders.Obj("EnemyManager").Add<EnemyManager>());
+            return PhotonNetwork.Instantiate("Human", new Vector3(2, 0, 0), Quaternion.identity);
+        }
+
         private static Vector3 CameraForward(GameObject player) => player.GetComponentInChildren<Camera>().transform.forward;
 
         [Fact]
@@ -97,8 +104,7 @@ namespace Game.Tests
         public void AnArrowNeverHurtsItsShooterAndAnEnemyItHitsTurnsOnThem()
         {
             var p = Spawn("Archer");
-            Host.Build(() => Builders.Obj("EnemyManager").Add<EnemyManager>());
-            var enemy = PhotonNetwork.Instantiate("Human", new Vector3(2, 0, 0), Quaternion.identity);
+            var enemy = Human();
             Child(p[0]).SendMessage("ActivatePrimaryAbility");
             Child(p[0]).SendMessage("DeactivatePrimaryAbility");
             var arrow = Assert.Single(Shots());
@@ -169,8 +175,7 @@ namespace Game.Tests
         public void AnEnemyHitByTheIceShardsParticlesTurnsOnTheWitch()
         {
             var p = Spawn("Witch");
-            Host.Build(() => Builders.Obj("EnemyManager").Add<EnemyManager>());
-            var enemy = PhotonNetwork.Instantiate("Human", new Vector3(2, 0, 0), Quaternion.identity);
+            var enemy = Human();
             Child(p[0]).SendMessage("ActivateSecondaryAbility");
             Host.Frame();
             GameObject.Find("IceShard(Clone)").SendMessage("OnParticleCollision", enemy);
@@ -254,8 +259,7 @@ namespace Game.Tests
         public void AnEnemyHitByAPlayerTurnsOnThemAndItsBarColourFollowsTheGradient()
         {
             var p = Spawn("Warrior");
-            Host.Build(() => Builders.Obj("EnemyManager").Add<EnemyManager>());
-            var enemy = PhotonNetwork.Instantiate("Human", new Vector3(2, 0, 0), Quaternion.identity);
+            var enemy = Human();
             Host.Frame();
             var bar = enemy.GetComponentInChildren<EnemyHealthBar>();
             Assert.Equal(Color.green, bar.fill.color);
