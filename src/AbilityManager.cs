@@ -85,8 +85,8 @@ public class AbilityManager : MonoBehaviourPun
         // Don't process player if player is dead
         if (deathSystem.isDead) return;
 
-        // Player only jumps if they are on the ground
-        if (isGrounded && !context.canceled)
+        // Player only jumps if they are on the ground, once a press
+        if (isGrounded && context.performed)
         {
             playerMovement.GetType().InvokeMember("OnJump", System.Reflection.BindingFlags.InvokeMethod, null, playerMovement, null);
         }

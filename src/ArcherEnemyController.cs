@@ -199,6 +199,7 @@ public class ArcherEnemyController : EnemyController
     {
         if (!isAngry)
         {
+            isAngry = true;
             goblin.GetComponent<Animator>().SetBool("angry", true);
             otherPart.GetComponent<Animator>().SetBool("detected", true);
             // Passes the current target to the linked part so both chase the same player.

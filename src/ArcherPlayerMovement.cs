@@ -96,6 +96,7 @@ public class ArcherPlayerMovement : PlayerMovement
         // Convert Player relative forward vector into global relative forward vector that is based off camera direction
 
         Vector3 skewedForward = playerCamera.transform.TransformDirection(movement);
+        skewedForward.y = 0;    // Camera pitch doesn't slow the player
 
         // Store pre-existing velocity's y value
         float tempYVelocity = rb.velocity.y;

@@ -6,11 +6,11 @@ public class ArrowController : MonoBehaviour
     private float moveSpeed;
 
     /// <summary>
-    /// Counted in frames; the arrow lives 1200 frames.
+    /// Counted in physics steps; the arrow lives 1200 steps.
     /// </summary>
     private float duration = 1200; 
 
-    private float startTime;
+    private float steps;
 
     private Rigidbody rb;
 
@@ -26,19 +26,19 @@ public class ArrowController : MonoBehaviour
         rb.AddForce(-0.015f * Physics.gravity);
         rb.AddForce(this.transform.forward * 5);
         this.transform.Rotate(new Vector3(-5, 0, 0));
-        startTime = Time.frameCount;
+        steps = 0;
     }
 
     void FixedUpdate()
     {
-        // Time is measured in rendered frames while this runs in FixedUpdate, so flight length
-        // depends on frame rate.
-        if (Time.frameCount - startTime <= duration)
+        // Counts the physics steps, so flight length doesn't depend on frame rate.
+        steps++;
+        if (steps <= duration)
         {
             arrow.transform.Rotate(new Vector3(15, 0, 0));
             // In the second half of its life the arrow pitches down faster and gains extra
             // gravity, so it drops more steeply.
-            if(Time.frameCount - startTime >= duration / 2f)
+            if(steps >= duration / 2f)
             {
                 transform.Rotate(new Vector3(0.1f, 0, 0));
                 rb.AddForce(0.001f * Physics.gravity);

@@ -214,9 +214,9 @@ public class EnemyController : MonoBehaviour
     {
         animator.SetTrigger("hit");
 
-        // Being hit only picks a target when idle and the attacker is a Player; hits from anything
-        // else just play the hit reaction.
-        if (!detected && target == null && tar != null)
+        // Being hit only picks a target when idle, alive and the attacker is a Player; hits from
+        // anything else just play the hit reaction.
+        if (!detected && !killed && target == null && tar != null)
         {
             if (tar.CompareTag("Player"))
             {

@@ -12,20 +12,21 @@ public class EnterTrigger : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
+            // A player who enters before any orc has nothing to alert.
+            if (enemy == null) return;
             enemy.GetComponent<OrcEnemyController>().SetDetected();
             enemy.GetComponent<OrcEnemyController>().SetTarget(other.gameObject);
         }
         else if (other.CompareTag("Enemy") && other.GetComponent<OrcEnemyController>() != null)
         {
-            // Only the most recent orc to enter is remembered; a player entering before any
-            // orc throws on the null reference.
+            // Only the most recent orc to enter is remembered.
             enemy = other.gameObject;
         }
     }
 
     private void OnTriggerExit(Collider other)
     {
-        if (other.CompareTag("Player"))
+        if (other.CompareTag("Player") && enemy != null)
         {
             enemy.GetComponent<OrcEnemyController>().LoseTarget();
         }

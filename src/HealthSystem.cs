@@ -22,6 +22,7 @@ public class HealthSystem : MonoBehaviourPun
 
     public void SetMaxHealth(float maxHealth)
     {
+        this.maxHealth = maxHealth;
         healthBar.SetMaxHealth(maxHealth);
         ResetBar();
     }

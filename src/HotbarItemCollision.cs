@@ -45,9 +45,8 @@ public class HotbarItemCollision : MonoBehaviour
             enemyInventory = collision.collider.GetComponent<EnemyInventory>();
             if (enemyInventory != null)
             {
-                // Enemy pickups are not hidden, so the same pickup can be counted again on later
-                // collisions.
                 enemyInventory.pickUpItem(item_ID);
+                this.gameObject.SetActive(false);
             }
         }
     }

@@ -25,10 +25,10 @@ public class HotbarManager : MonoBehaviour
     private bool isBanana;
     private bool isEgg;
     /// <summary>
-    /// One timer serves both timed effects, so a banana and an egg running together each advance it
-    /// and both end early.
+    /// Timers of the banana and egg effects, kept apart so both can run together.
     /// </summary>
     public float time;
+    public float eggTime;
     // Start is called before the first frame update
     void Start()
     {
@@ -59,14 +59,14 @@ public class HotbarManager : MonoBehaviour
 
         if (isEgg)
         {
-            if (time < 5f)
+            if (eggTime < 5f)
             {
-                time += Time.deltaTime;
+                eggTime += Time.deltaTime;
                 damage.isInvul = true;
             }
             else
             {
-                time = 0;
+                eggTime = 0;
                 isEgg = false;
                 damage.isInvul = false;
                 Destroy(character.GetComponent<ParticleSystem>());
@@ -146,7 +146,8 @@ public class HotbarManager : MonoBehaviour
     {
 
         // Doubles the damage at the moment of use: 10 becomes 20, and back to 10 after 5 seconds.
-        powerDamage = stats.Damage * 2f;
+        // A banana used while one runs keeps the boost of the first.
+        if (!isBanana) powerDamage = stats.Damage * 2f;
         isBanana = true;
         StartCoroutine(ActiveParticle(num));
     }

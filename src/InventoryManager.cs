@@ -40,11 +40,12 @@ public class InventoryManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Toggles visibility; the input callback can fire more than once per press, and each call
-    /// toggles.
+    /// Toggles visibility; the input callback fires for each phase of a press, and only the
+    /// performed one toggles.
     /// </summary>
     public void onDisplayInventory(InputAction.CallbackContext context) 
     {
+        if (!context.performed) return;
         if(displaying == false)
         {
             displaying = !displaying;

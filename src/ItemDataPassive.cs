@@ -57,8 +57,7 @@ public class ItemDataPassive : MonoBehaviour
             passive.slots[indexAtPassive].hasItem = false;
             passive.slots[indexAtPassive].data = null;
 
-            // Destroy(this) removes only this component; the slot's GameObject is kept.
-            Destroy(this);
+            Destroy(gameObject);
             return;
         }
 

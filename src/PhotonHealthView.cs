@@ -15,7 +15,7 @@ public class PhotonHealthView : MonoBehaviourPun, IPunObservable
     {
         healthSystem = GetComponent<HealthSystem>();
         m_storedHealth = healthSystem.currentHealth;
-        // Until the first update arrives, remote copies keep applying 0 from Update.
+        // Remote copies apply it from Update once the first update has arrived.
         m_NetworkedHealth = 0;
     }
 
@@ -26,7 +26,7 @@ public class PhotonHealthView : MonoBehaviourPun, IPunObservable
 
     public void Update()
     {
-        if(!photonView.IsMine){
+        if(!photonView.IsMine && !m_firstTake){
             // Remote copies reapply the last received health every frame. UpdateHealth is looked
             // up by name at runtime, so renaming it fails only when this runs.
             healthSystem.GetType().InvokeMember("UpdateHealth", BindingFlags.InvokeMethod, null, healthSystem, new object[] { m_NetworkedHealth});
@@ -44,6 +44,7 @@ public class PhotonHealthView : MonoBehaviourPun, IPunObservable
         {    
             // The unboxing cast needs the owner to have sent a float.
             m_NetworkedHealth = (float)stream.ReceiveNext();
+            m_firstTake = false;
             healthSystem.GetType().InvokeMember("UpdateHealth", BindingFlags.InvokeMethod, null, healthSystem, new object[] { m_NetworkedHealth});
         }
     }

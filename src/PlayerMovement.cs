@@ -155,6 +155,7 @@ public class PlayerMovement : MonoBehaviourPun
     {
         // Convert Player relative forward vector into global relative forward vector that is based off camera direction
         Vector3 skewedForward = playerCamera.transform.TransformDirection(movement);
+        skewedForward.y = 0;    // Camera pitch doesn't slow the player
 
         // Store pre-existing velocity's y value
         float tempYVelocity = rb.velocity.y;

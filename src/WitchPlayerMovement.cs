@@ -73,6 +73,7 @@ public class WitchPlayerMovement : PlayerMovement
         
         // Convert Player relative forward vector into global relative forward vector that is based off camera direction
         Vector3 skewedForward = playerCamera.transform.TransformDirection(movement);
+        skewedForward.y = 0;    // Camera pitch doesn't slow the player
         print(movement);
 
         // Store pre-existing velocity's y value

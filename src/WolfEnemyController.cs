@@ -15,7 +15,7 @@ public class WolfEnemyController : EnemyController
     {
         base.Start();
 
-        // Slow roaming values; RotateAndAttack raises them and nothing here lowers them again.
+        // Slow roaming values; RotateAndAttack raises them and losing the target lowers them again.
         agent.speed = 3;
         agent.acceleration = 1;
 
@@ -121,6 +121,8 @@ public class WolfEnemyController : EnemyController
             Debug.Log("Target loses");
             detected = false;
             target = null;
+            agent.speed = moveSpeed;
+            agent.acceleration = 1;
             agent.SetDestination(transform.position);
             // Resetting the goal to the current position makes the next Rotate choose a fresh roam
             // point at once.

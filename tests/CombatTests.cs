@@ -274,6 +274,10 @@ namespace Game.Tests
             Assert.Equal(expected.g, bar.fill.color.g, 3);
             Assert.Same(p[0], enemy.GetComponent<EnemyController>().Get("target"));
             Assert.True(enemy.GetComponent<Animator>().GetBool("detected"));
+            // A raised maximum lets healing go up to it.
+            enemy.GetComponent<HealthSystem>().SetMaxHealth(80);
+            enemy.GetComponent<HealthSystem>().Heal(100);
+            Assert.Equal((80f, 80f), (Health(enemy), bar.slider.value));
             Host.Frames(3);
             Assert.Empty(Host.Errors);
         }

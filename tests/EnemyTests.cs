@@ -280,8 +280,11 @@ namespace Game.Tests
             Assert.Equal(locs[0], Destination(orc));
 
             // The orc sees only through its tile; another enemy walking in leaves it the chaser.
+            // A player there before the orc alerts nothing.
             Assert.Null(orc.GetComponentInChildren<SightManager>());
             var enter = pedestal.transform.Find("Enter").gameObject;
+            enter.SendMessage("OnTriggerEnter", body);
+            enter.SendMessage("OnTriggerExit", body);
             enter.SendMessage("OnTriggerEnter", orcBody);
             enter.SendMessage("OnTriggerEnter", Enemy("Human", new Vector3(0, 0, 30)).GetComponent<Collider>());
             animator.SetState(0, "Run", "Run");
@@ -343,7 +346,8 @@ namespace Game.Tests
             Assert.Equal(10f, rb.velocity.x, 3);
             Assert.True(rb.velocity.y > 0);
             float rise = rb.velocity.y;
-            Host.Run(12f);
+            // It lives 1200 physics steps (24 s), at 30 frames a second too.
+            Host.Run(12.1f, 1f / 30);
             Assert.True(arrow.transform.forward.y < 0 && rb.velocity.y < rise);
 
             arrow.SendMessage("OnTriggerEnter", goblin.GetComponent<Collider>());
@@ -351,7 +355,9 @@ namespace Game.Tests
             arrow.SendMessage("OnTriggerEnter", body);
             Assert.Equal((50f, 50f), (Health(goblin), Health(goblin.transform.Find("Beast").gameObject)));
             Assert.Equal(90f, Health(player));
-            Host.Run(8.1f);
+            Host.Run(11.8f, 1f / 30);
+            Assert.True(arrow != null);
+            Host.Run(0.2f);
             Assert.True(arrow == null);
             Assert.Empty(Host.Errors);
         }
@@ -369,6 +375,10 @@ namespace Game.Tests
             Assert.True(Flag(beast, "detected"));
             Assert.Same(body.gameObject, Target(beast));
             Assert.True((bool)beast.GetComponent<ArcherEnemyController>().Get("detected"));
+            // Once angry, the beast is free to chase on its own.
+            beast.transform.position = new Vector3(3, 0, 3);
+            Host.Frame();
+            Assert.Equal(new Vector3(3, 0, 3), beast.transform.position);
 
             goblin.GetComponent<HealthSystem>().TakeDamage(60, null);
             Host.Frame();
@@ -390,13 +400,13 @@ namespace Game.Tests
             GameObject egg = (GameObject)Object.Instantiate(Resources.Load("Egg"));
             Host.Frame();
             egg.SendMessage("OnCollisionEnter", new Collision(human.GetComponent<Collider>()));
-            egg.SendMessage("OnCollisionEnter", new Collision(human.GetComponent<Collider>()));
-            Assert.True(egg.activeSelf);
+            Assert.False(egg.activeSelf);
             var enemyInventory = human.GetComponent<EnemyInventory>();
             var counts = (Dictionary<int, int>)enemyInventory.Get("inventory");
             enemyInventory.useItem(0);
-            enemyInventory.useItem(1);
             Assert.Equal(new[] { 0, 1, 0, 0, 0, 0 }, counts.OrderBy(c => c.Key).Select(c => c.Value));
+            enemyInventory.useItem(1);
+            Assert.Equal(0, counts[1]);
             Assert.Empty(Host.Errors);
         }
     }

@@ -50,6 +50,11 @@ namespace Game.Tests
             Assert.Equal((1f, true), (inventory.canvasGroup.alpha, inventory.canvasGroup.blocksRaycasts));
             inventory.onDisplayInventory(In(1f));
             Assert.Equal((0f, false), (inventory.canvasGroup.alpha, inventory.canvasGroup.blocksRaycasts));
+            // A key held down reports started, then performed: one toggle.
+            inventory.onDisplayInventory(new InputAction.CallbackContext(1f, InputActionPhase.Started));
+            inventory.onDisplayInventory(In(1f));
+            Assert.Equal(1f, inventory.canvasGroup.alpha);
+            inventory.onDisplayInventory(In(1f));
 
             inventory.pickUpItem(0);
             inventory.pickUpItem(3);
@@ -99,15 +104,22 @@ namespace Game.Tests
             hotbar.OnUseItemOne(In(1f));
             Assert.False(hotbar.slots[0].hasItem);
             Assert.Empty(inventory.inven);
+            // An egg and a second banana used while the first banana runs keep their own time.
+            egg.SendMessage("OnCollisionEnter", new Collision(body));
+            hotbar.OnUseItemOne(In(1f));
             Host.Run(1.4f);
             Assert.Equal(20f, stats.Damage);
             Assert.True(hotbar.particles[0].activeSelf);
             Host.Run(0.2f);
             Assert.False(hotbar.particles[0].activeSelf);
+            Touch("Banana");
+            hotbar.OnUseItemOne(In(1f));
             Host.Run(3.3f);
             Assert.Equal(20f, stats.Damage);
+            Assert.True(player.GetComponent<DamageSystem>().isInvul);
             Host.Run(0.2f);
             Assert.Equal(10f, stats.Damage);
+            Assert.False(player.GetComponent<DamageSystem>().isInvul);
             Assert.Empty(Host.Errors);
         }
 
@@ -148,6 +160,10 @@ namespace Game.Tests
             Assert.Equal(new[] { "meat_6 x2", "mushroom x1", "Onion x1" }, inventory.slots.Take(3).Select(Shown));
             Assert.Equal((110f, 6.25f, 13f), (stats.Hp, stats.MovementSpeed, stats.Damage));
             Assert.Equal(110f, player.GetComponent<PlayerHealthSystem>().maxHealth);
+            // A passive stack counted down to zero leaves its slot empty.
+            passive.slots[1].data.ItemCount = 0;
+            Host.Frame();
+            Assert.Equal(0, passive.slots[1].transform.childCount);
             // The player moves at the raised speed from the next physics step on.
             player.GetComponent<AbilityManager>().OnMove(In(new Vector2(0, 1)));
             Host.Frame(Time.fixedDeltaTime);

@@ -4,6 +4,7 @@ using Example;
 using Photon.Pun;
 using Photon.Realtime;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using UnityEngine.UI;
 using Xunit;
 
@@ -45,6 +46,7 @@ namespace Game.Tests
             }
             Assert.InRange(player.transform.eulerAngles.y, 179f, 181f);
 
+            abilities.OnJump(new InputAction.CallbackContext(1f, InputActionPhase.Started));
             abilities.OnJump(In(1f));
             Assert.Equal(10f, body.velocity.y, 3);
 
@@ -58,6 +60,18 @@ namespace Game.Tests
             Assert.Equal("0", Text(cooldowns.PrimaryAbilityCooldown));
             Assert.True(cooldowns.PrimaryInCooldown);
             Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void ACameraPitchedDownLeavesEveryClassItsFullSpeed()
+        {
+            foreach (GameObject player in SpawnOnFloor("Warrior", "Archer", "Thief", "Witch"))
+            {
+                player.GetComponent<AbilityManager>().playerCamera.transform.rotation = Quaternion.Euler(60, 0, 0);
+                player.GetComponent<AbilityManager>().OnMove(In(new Vector2(0, 1)));
+                Host.Frame(Time.fixedDeltaTime);
+                Assert.Equal(player.GetComponentInChildren<CharacterStatsMonoBehaviour>().MovementSpeed, player.GetComponent<Rigidbody>().velocity.z, 3);
+            }
         }
 
         [Fact]
