@@ -31,6 +31,8 @@ public class KeyManager : MonoBehaviourPun
 
         if (playerCol.keyCount > 0)
         {
+            // A key still waiting from an earlier drop goes back first, so each drop gets its timer.
+            if (dropped) ResetKeyAtPedestal();
 
             // Spawned 1 unit above the drop point.
             Vector3 keypos = new Vector3(pos.x, pos.y + 1f, pos.z);

@@ -28,11 +28,10 @@ public class LockCollision : MonoBehaviourPun
 
             PlayerCollision otherPlayer = other.GetComponentInParent<PlayerCollision>();
 
-            playerCol = otherPlayer;
-
-            // Without a key the player is only remembered; nothing starts.
+            // Without a key nothing starts; the player who spends the key is the winner.
             if (otherPlayer.keyCount > 0)
             {
+                playerCol = otherPlayer;
 
                 collided = true;
 
@@ -71,10 +70,11 @@ public class LockCollision : MonoBehaviourPun
             cool = false;
         }
 
-        // After 24 seconds the Kick RPC is sent to all clients on every frame.
-        if(totalTime > 24)
+        // After 24 seconds the Kick RPC is sent to all clients once.
+        if(totalTime > 24 && collided)
         {
             print("Kicking");
+            collided = false;
             playerCol.GetComponent<PhotonView>().RPC("Kick", RpcTarget.All);
         }
     }

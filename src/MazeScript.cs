@@ -258,11 +258,11 @@ public class MazeScript : MonoBehaviourPun
             else if (numVisited == 4 && NodeList.Count >= 2)
             {
                 // At a dead end, this drops the current node and the one beneath it, then resumes
-                // from parentNode, which the call pushes back. With fewer than two entries nothing
-                // happens and generation ends.
+                // from that one, which the call pushes back. With fewer than two entries the root
+                // is done and generation ends.
                 NodeList.Pop();
                 int oldStartNode = NodeList.Pop();
-                RecursiveBacktracker(parentNode, oldStartNode);
+                RecursiveBacktracker(oldStartNode, parentNode);
             }
 
         }
@@ -304,7 +304,7 @@ public class MazeScript : MonoBehaviourPun
         Vector3 beginningPos = new Vector3(-Columns / 2 + WallLength / 2, 0, -Rows / 2 + WallLength / 2);
         TileCollection = new GameObject();
         // The extra slots hold pedestal and edge-portal tiles, written at MazeSize + i and
-        // MazeSize + i + 1.
+        // MazeSize + PedestalSize + i.
         TileList = new GameObject[MazeSize + PedestalSize * 2];
 
         List<GameObject> players = getPlayers();
@@ -503,7 +503,7 @@ public class MazeScript : MonoBehaviourPun
 
             ep1.transform.parent = TileCollection.transform;
 
-            TileList[MazeSize + i + 1] = ep1;
+            TileList[MazeSize + PedestalSize + i] = ep1;
 
             // Removed first so Add never meets an existing key when the cell was already a portal.
             if (portals.MainPortals.ContainsKey(deadendCenter))
@@ -517,9 +517,9 @@ public class MazeScript : MonoBehaviourPun
             TileList[deadendCenter].SetActive(false);
         }
 
-        // For width 9 this is node 40, the center cell. For even width 8 it is node 32, row 4
-        // column 0. EndTile is not parented to TileCollection.
-        int endIndex = MazeSize / 2;
+        // The center cell: for width 9 node 40, for even width 8 node 36, row 4 column 4. EndTile
+        // is not parented to TileCollection.
+        int endIndex = MazeWidth / 2 * (MazeWidth + 1);
         Vector3 endPos = TileList[endIndex].transform.position;
         Instantiate(EndTile, endPos, EndTile.transform.rotation);
     }

@@ -50,10 +50,10 @@ namespace Game.Tests
         }
 
         // A Warrior spawned the game's way, then the maze level, framed until the maze is placed.
-        // Seed 30 gives a maze with all 15 tile kinds.
+        // Seed 32 gives a maze with all 15 tile kinds.
         private static MazeScript Maze()
         {
-            Random.InitState(30);
+            Random.InitState(32);
             Builders.SpawnPlayer("Warrior", Vector3.zero);
             Host.LoadScene(Builders.MazeScene);
             for (int i = 0; i < 2000 && GameObject.Find("EndTile(Clone)") == null; i++) Host.Frame();
@@ -212,6 +212,13 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEvenMazeHasItsEndTileInTheCentre()
+        {
+            PlayerPrefs.SetString("mapSize", "8");
+            Assert.Equal(Maze().TileList[36].transform.position, GameObject.Find("EndTile(Clone)").transform.position);
+        }
+
+        [Fact]
         public void OneSeedGivesOneMazeOnTheMasterAndOnAClientThatReceivesIt()
         {
             Random.InitState(7);
@@ -230,6 +237,18 @@ namespace Game.Tests
             var maze = Object.FindObjectOfType<MazeScript>();
             maze.photonView.RPC("CreateMaze", RpcTarget.All, seed);
             Assert.Equal(first, maze.MazeRep);
+
+            // Seed 78 at width 7 backs out of several dead ends in a row; a walk still reaches every cell.
+            PlayerPrefs.SetString("mapSize", "7");
+            int[,] rep = Build(78);
+            var reached = new HashSet<int> { 0 };
+            for (var todo = new Stack<int>(reached); todo.Count > 0;)
+            {
+                int node = todo.Pop();
+                foreach (int next in new[] { node - 7, node - 1, node + 7, node + 1 }.Where((n, side) => rep[node, side] == 1))
+                    if (reached.Add(next)) todo.Push(next);
+            }
+            Assert.Equal(49, reached.Count);
         }
 
         [Fact]

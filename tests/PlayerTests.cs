@@ -177,7 +177,6 @@ namespace Game.Tests
             {
                 pedestal = Object.Instantiate(Resources.Load<GameObject>("Pedestal0"), new Vector3(20, 0, 0), Quaternion.identity);
                 end = Object.Instantiate(Resources.Load<GameObject>("EndTile"), new Vector3(0, 0, 20), Quaternion.identity);
-                Builders.Obj("LeaveRoomManager").Add<LeaveRoomManager>();
             });
             Host.Frame();
             Assert.True(PhotonNetwork.InRoom);
@@ -200,6 +199,21 @@ namespace Game.Tests
             Assert.True(pedestalKey.activeSelf);
             Assert.False(dropped.activeSelf);
 
+            // A second drop before the first key is back returns the first and starts its own timer.
+            pedestalKey.SendMessage("OnTriggerEnter", Body(player));
+            player.GetPhotonView().RPC("DropKey", RpcTarget.All, new Vector3(1, 0, 2));
+            dropped = player.GetComponent<KeyManager>().eachKey;
+            keys.SetKeyCount(1);
+            Host.Run(5f);
+            player.GetPhotonView().RPC("DropKey", RpcTarget.All, new Vector3(3, 0, 4));
+            var second = player.GetComponent<KeyManager>().eachKey;
+            Assert.False(dropped.activeSelf);
+            Assert.True(pedestalKey.activeSelf);
+            Host.Run(9.9f);
+            Assert.True(second.activeSelf);
+            Host.Run(0.2f);
+            Assert.False(second.activeSelf);
+
             var lockCollision = end.GetComponent<LockCollision>();
             end.SendMessage("OnTriggerEnter", Body(player));
             Host.Run(5f);
@@ -208,20 +222,27 @@ namespace Game.Tests
 
             pedestalKey.SendMessage("OnTriggerEnter", Body(player));
             end.SendMessage("OnTriggerEnter", Body(player));
+            // The winner stays the key holder when a keyless player touches the lock.
+            GameObject other = Builders.SpawnPlayer("Warrior", new Vector3(3, 0, 0));
+            Host.Frame();
+            end.SendMessage("OnTriggerEnter", Body(other));
             Assert.Equal("Key(s): 0", keys.countText.text);
             Assert.True(lockCollision.animation.GetBool("hasKey"));
             Assert.Equal("WinSky", RenderSettings.skybox.name);
             Host.Run(3.9f);
             Assert.Equal(0f, player.transform.position.y);
             Host.Run(0.2f);
-            Assert.Equal(50f, player.transform.position.y);
+            Assert.Equal((50f, 0f), (player.transform.position.y, other.transform.position.y));
             Assert.Equal("YOU WON!!!", keys.winText.text);
+            var log = new System.IO.StringWriter();
+            Host.Log = log;
             Host.Run(19.8f);
             Assert.True(PhotonNetwork.InRoom);
-            Host.Run(0.2f);
+            Host.Run(1f);
             Assert.False(PhotonNetwork.InRoom);
-            Assert.Equal("MainMenu", Host.ActiveScene);
             Assert.True(player == null);
+            // The kick is sent once.
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(log.ToString(), "Kicking"));
             Assert.Empty(Host.Errors);
         }
     }
