@@ -16,8 +16,8 @@ public class CharacterSFX : MonoBehaviour
 
     void Start()
     {
-        // When the key is missing this returns 0, which leaves every sound silent.
-        volume = PlayerPrefs.GetFloat("SFXVolume");
+        // Full volume until a value has been saved.
+        volume = PlayerPrefs.GetFloat("SFXVolume", 1f);
         // The looping walk sound gets its own source, so pausing it never cuts off one-shot
         // effects.
         walkingAudioSource = (AudioSource)gameObject.AddComponent(typeof(AudioSource));

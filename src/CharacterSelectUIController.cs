@@ -99,15 +99,15 @@ public class CharacterSelectUIController : MonoBehaviourPun
 
     private void moveToStart(){
         for (int i = 0; i < characterCount; i++){
-            // Maps slot i to index j so the default character lands at angle 0; adding
+            // Puts character i at slot j so the default character lands at angle 0; adding
             // characterCount before the second modulo keeps j non-negative when i <
             // defaultCharacter. With 4 characters and default 1, i=0 gives j=3.
             int j = ((i - defaultCharacter) % characterCount + characterCount) % characterCount;
             float ang = (j * Mathf.PI * 2f / characterCount);
             // Places each character on a ring of radius 8, spaced 2π/count apart; with 4
             // characters that is every 90 degrees, matching the 90-degree turn per selector step.
-            charactersOnScreen[j].transform.localPosition = 8 * new Vector3(Mathf.Sin(ang), 0, Mathf.Cos(ang));
-            charactersOnScreen[j].transform.localRotation = Quaternion.Euler(0, Mathf.Rad2Deg * ang, 0);
+            charactersOnScreen[i].transform.localPosition = 8 * new Vector3(Mathf.Sin(ang), 0, Mathf.Cos(ang));
+            charactersOnScreen[i].transform.localRotation = Quaternion.Euler(0, Mathf.Rad2Deg * ang, 0);
         }
         // The 180-degree turn brings the slot at angle 0 around to face the camera side.
         characters.transform.Rotate(new Vector3(0, 180, 0));
@@ -159,7 +159,7 @@ public class CharacterSelectUIController : MonoBehaviourPun
                 characters.transform.rotation = Quaternion.Slerp(startRotation, endRotation, Time.deltaTime / 0.1f);
             }
             else{
-                Animator anim = characterArray[currentCharacter].GetComponent<Animator>(); 
+                Animator anim = charactersOnScreen[currentCharacter].GetComponent<Animator>(); 
                 anim.SetTrigger("stop");
                 btn_left.interactable = true;
                 btn_right.interactable = true;

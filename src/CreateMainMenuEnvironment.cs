@@ -12,10 +12,9 @@ public class CreateMainMenuEnvironment : MonoBehaviour
     void Start()
     {
 
-        // Positions are set as local offsets from this parent, so the start is added on top of its
-        // own position.
-        double xPosStart = transform.position.x;
-        double zPosStart = transform.position.z;
+        // Positions are set as local offsets from this parent, so the layout starts at its origin.
+        double xPosStart = 0;
+        double zPosStart = 0;
 
         // Create floor
         for (double xPos = xPosStart - 20; xPos < xPosStart + 120; xPos += 8)

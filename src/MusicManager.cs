@@ -10,8 +10,8 @@ public class MusicManager : MonoBehaviour
     {
         // spatialBlend 0 plays it as 2D, so the level stays the same wherever the listener is.
         gameObject.GetComponent<AudioSource>().spatialBlend = 0;
-        // GetFloat returns 0 when no value has been saved.
-        gameObject.GetComponent<AudioSource>().volume = PlayerPrefs.GetFloat("MusicVolume");
+        // Full volume until a value has been saved.
+        gameObject.GetComponent<AudioSource>().volume = PlayerPrefs.GetFloat("MusicVolume", 1f);
     }
 
     // Update is called once per frame

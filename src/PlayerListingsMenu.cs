@@ -77,8 +77,9 @@ public class PlayerListingsMenu : MonoBehaviourPunCallbacks
 
 	public override void OnLeftRoom()
 	{
-		// Removes the child objects but leaves _listings as it is.
+		// Removes the rows, so a later disable finds none left to destroy.
 		_content.DestroyChildren();
+		_listings.Clear();
 	}
 
 	public override void OnPlayerEnteredRoom(Player newPlayer)

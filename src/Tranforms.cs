@@ -11,8 +11,10 @@ public static class Tranforms
     /// </summary>
     public static void DestroyChildren(this Transform t, bool destroyImmediately = false)
     {
-        foreach (Transform tr in t)
+        // From the last child back, so an immediate removal shifts no child still to come.
+        for (int i = t.childCount - 1; i >= 0; i--)
         {
+            Transform tr = t.GetChild(i);
             if (destroyImmediately)
             {
                 Object.DestroyImmediate(tr.gameObject);

@@ -91,6 +91,13 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheDefaultCharacterStandsInFront()
+        {
+            Resources.Load<GameObject>("CharacterSelector").GetComponent<CharacterSelectUIController>().defaultCharacter = 1;
+            Assert.Equal("Archer(Clone)", InFront(Selection()));
+        }
+
+        [Fact]
         public void MultiplayerFlagAddsASecondPlayerAndSplitsTheScreen()
         {
             var selector = Selection();

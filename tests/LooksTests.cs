@@ -33,6 +33,10 @@ namespace Game.Tests
         [Fact]
         public void MenuSoundsTakeTheSavedVolumesAndThePreviewPlaysOncePerChange()
         {
+            // Nothing saved yet: full volume.
+            Host.LoadScene("MainMenu");
+            Host.Frame();
+            Assert.Equal((1f, 1f), (GameObject.Find("MenuMusic").GetComponent<AudioSource>().volume, GameObject.Find("ButtonSounds").GetComponent<AudioSource>().volume));
             PlayerPrefs.SetFloat("MusicVolume", 0.4f);
             PlayerPrefs.SetFloat("SFXVolume", 0.7f);
             Host.LoadScene("MainMenu");
@@ -99,6 +103,11 @@ namespace Game.Tests
             character.SendMessage("PlaySkillSound");
             AudioClip[] attacks = sfx.primaryAttackSounds;
             Assert.Equal(new[] { attacks[0], attacks[1], attacks[2], attacks[0], sfx.jumpSound, sfx.skillSound }, other.played);
+            // Nothing saved yet: full volume.
+            PlayerPrefs.DeleteAll();
+            GameObject archer = SpawnPlayer("Archer", Vector3.one);
+            Host.Frame();
+            Assert.All(archer.transform.Find("Archer").GetComponents<AudioSource>(), s => Assert.Equal(1f, s.volume));
             Assert.Empty(Host.Errors);
         }
 

@@ -115,6 +115,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DestroyingChildrenAtOnceLeavesNone()
+        {
+            Transform content = Builders.Obj("Content").transform;
+            for (int i = 0; i < 3; i++) Builders.Obj("Row", content);
+            content.DestroyChildren(true);
+            Assert.Equal(0, content.childCount);
+        }
+
+        [Fact]
         public void MenuBackdropLaysFloorTilesAndWallsAroundItself()
         {
             Host.LoadScene("MainMenu");

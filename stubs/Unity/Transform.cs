@@ -21,7 +21,12 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => children[index];
 
-        public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
+        // Walks the children by index, as they stand at each step: a child removed on the way
+        // shifts the ones after it.
+        public IEnumerator GetEnumerator()
+        {
+            for (int i = 0; i < children.Count; i++) yield return children[i];
+        }
 
         public void SetParent(Transform p) => SetParent(p, true);
 

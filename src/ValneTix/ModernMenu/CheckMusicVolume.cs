@@ -7,12 +7,12 @@ namespace ValneTix.ModernMenu{
 
 		public void Start() {
 			// Needs at least two AudioSources: the first is music, the second the sound-effect
-			// preview. A missing prefs key reads as 0.
+			// preview. Full volume until a value has been saved.
 			music = GetComponents<AudioSource>()[0];
 			sfx = GetComponents<AudioSource>()[1];
 			sfx.loop = false;
 			sfx.Stop();
-			music.volume = PlayerPrefs.GetFloat("MusicVolume");
+			music.volume = PlayerPrefs.GetFloat("MusicVolume", 1f);
 		}
 
 		public void UpdateMusicVolume() {

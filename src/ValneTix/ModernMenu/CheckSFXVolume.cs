@@ -4,8 +4,8 @@ namespace ValneTix.ModernMenu{
 	public class CheckSFXVolume : MonoBehaviour {
 
 		public void Start() {
-			// A missing key reads as 0, which mutes the source.
-			GetComponent<AudioSource>().volume = PlayerPrefs.GetFloat("SFXVolume");
+			// Full volume until a value has been saved.
+			GetComponent<AudioSource>().volume = PlayerPrefs.GetFloat("SFXVolume", 1f);
 			Debug.Log(PlayerPrefs.GetFloat("SFXVolume"));
 		}
 
