@@ -177,6 +177,7 @@ namespace Game.Tests
             {
                 pedestal = Object.Instantiate(Resources.Load<GameObject>("Pedestal0"), new Vector3(20, 0, 0), Quaternion.identity);
                 end = Object.Instantiate(Resources.Load<GameObject>("EndTile"), new Vector3(0, 0, 20), Quaternion.identity);
+                Builders.Obj("LeaveRoomManager").Add<LeaveRoomManager>();
             });
             Host.Frame();
             Assert.True(PhotonNetwork.InRoom);
@@ -234,16 +235,28 @@ namespace Game.Tests
             Host.Run(0.2f);
             Assert.Equal((50f, 0f), (player.transform.position.y, other.transform.position.y));
             Assert.Equal("YOU WON!!!", keys.winText.text);
-            var log = new System.IO.StringWriter();
-            Host.Log = log;
             Host.Run(19.8f);
             Assert.True(PhotonNetwork.InRoom);
-            Host.Run(1f);
+            Host.Run(0.2f);
             Assert.False(PhotonNetwork.InRoom);
+            Assert.Equal("MainMenu", Host.ActiveScene);
             Assert.True(player == null);
-            // The kick is sent once.
-            Assert.Single(System.Text.RegularExpressions.Regex.Matches(log.ToString(), "Kicking"));
             Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void TheLockKicksItsWinnerOnce()
+        {
+            var player = Spawn("Warrior");
+            GameObject end = null;
+            Host.Build(() => end = Object.Instantiate(Resources.Load<GameObject>("EndTile"), new Vector3(0, 0, 20), Quaternion.identity));
+            Host.Frame();
+            player.GetComponent<PlayerCollision>().SetKeyCount(1);
+            end.SendMessage("OnTriggerEnter", Body(player));
+            var log = new System.IO.StringWriter();
+            Host.Log = log;
+            Host.Run(26f);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(log.ToString(), "Kicking"));
         }
     }
 }
