@@ -10,10 +10,9 @@ public class EnterTrigger : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.CompareTag("Player"))
+        // A player who enters before any orc has nothing to alert.
+        if (other.CompareTag("Player") && enemy != null)
         {
-            // A player who enters before any orc has nothing to alert.
-            if (enemy == null) return;
             enemy.GetComponent<OrcEnemyController>().SetDetected();
             enemy.GetComponent<OrcEnemyController>().SetTarget(other.gameObject);
         }
