@@ -104,7 +104,7 @@ public class AbilityManager : MonoBehaviourPun
 
         // Process input only if not in the middle of another ability, button isn't released,
         // and the primary ability isn't on cooldown
-        if (!abilityLock && !context.canceled && cooldownManager.PrimaryInCooldown)
+        if (!abilityLock && !context.canceled && cooldownManager.PrimaryReady)
         {
             playerAnimation.OnPrimaryAttack();   // Activate Animation script's primary attack animation
 
@@ -125,7 +125,7 @@ public class AbilityManager : MonoBehaviourPun
 
         // Process input only if not in the middle of another ability, button isn't released,
         // and the secondary ability isn't on cooldown
-        if (!abilityLock && !context.canceled && cooldownManager.SecondaryInCooldown)
+        if (!abilityLock && !context.canceled && cooldownManager.SecondaryReady)
         {
             playerAnimation.OnSecondaryAttack();     // Activate Animation script's secondary attack animation
             
@@ -146,7 +146,7 @@ public class AbilityManager : MonoBehaviourPun
 
         // Process input only if not in the middle of another ability, button isn't released,
         // and the tertiary ability isn't on cooldown
-        if (!abilityLock && !context.canceled && cooldownManager.TertiaryInCooldown)
+        if (!abilityLock && !context.canceled && cooldownManager.TertiaryReady)
         {
             playerAnimation.OnTertiaryAttack();  // Play Animation script's tertiary attack animation
             playerMovement.GetType().InvokeMember("OnTertiaryAbility", System.Reflection.BindingFlags.InvokeMethod, null, playerMovement, null);    // Switch to tertiary ability movement

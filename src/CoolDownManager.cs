@@ -31,11 +31,11 @@ public class CoolDownManager : MonoBehaviour
     /// <summary>
     /// Each flag is true when its timer has run down to zero, and false while time remains.
     /// </summary>
-    public bool PrimaryInCooldown { get; set; }
-    public bool SecondaryInCooldown { get; set; }
-    public bool TertiaryInCooldown { get; set; }
-    public bool QuaternaryInCooldown { get; set; }
-    public bool PortalInCooldown { get; set; }
+    public bool PrimaryReady { get; set; }
+    public bool SecondaryReady { get; set; }
+    public bool TertiaryReady { get; set; }
+    public bool QuaternaryReady { get; set; }
+    public bool PortalReady { get; set; }
 
     void Start()
     {
@@ -123,15 +123,15 @@ public class CoolDownManager : MonoBehaviour
     /// </summary>
     private void SetZero()
     {
-        PrimaryInCooldown = CurrentPrimaryCooldown <= 0;
-        SecondaryInCooldown = CurrentSecondaryCooldown <= 0;
-        TertiaryInCooldown = CurrentTertiaryCooldown <= 0;
-        QuaternaryInCooldown = CurrentQuaternaryCooldown <= 0;
-        PortalInCooldown = CurrentPortalCoolDown <= 0;
-        CurrentPrimaryCooldown = PrimaryInCooldown == true ? 0 : CurrentPrimaryCooldown;
-        CurrentSecondaryCooldown = SecondaryInCooldown == true ? 0 : CurrentSecondaryCooldown;
-        CurrentTertiaryCooldown = TertiaryInCooldown == true ? 0 : CurrentTertiaryCooldown;
-        CurrentQuaternaryCooldown = QuaternaryInCooldown == true ? 0 : CurrentQuaternaryCooldown;
-        CurrentPortalCoolDown = PortalInCooldown == true ? 0 : CurrentPortalCoolDown;
+        PrimaryReady = CurrentPrimaryCooldown <= 0;
+        SecondaryReady = CurrentSecondaryCooldown <= 0;
+        TertiaryReady = CurrentTertiaryCooldown <= 0;
+        QuaternaryReady = CurrentQuaternaryCooldown <= 0;
+        PortalReady = CurrentPortalCoolDown <= 0;
+        CurrentPrimaryCooldown = PrimaryReady ? 0 : CurrentPrimaryCooldown;
+        CurrentSecondaryCooldown = SecondaryReady ? 0 : CurrentSecondaryCooldown;
+        CurrentTertiaryCooldown = TertiaryReady ? 0 : CurrentTertiaryCooldown;
+        CurrentQuaternaryCooldown = QuaternaryReady ? 0 : CurrentQuaternaryCooldown;
+        CurrentPortalCoolDown = PortalReady ? 0 : CurrentPortalCoolDown;
     }
 }

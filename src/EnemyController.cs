@@ -109,8 +109,8 @@ public class EnemyController : MonoBehaviour
     {
         // Flattening the offset keeps the enemy upright when the target stands higher or lower.
         diff.y = 0.0f;
-        Quaternion target = Quaternion.LookRotation(diff, Vector3.up);
-        transform.rotation = Quaternion.Lerp(transform.rotation, target, Time.deltaTime * 5f);
+        Quaternion targetRotation = Quaternion.LookRotation(diff, Vector3.up);
+        transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, Time.deltaTime * 5f);
     }
 
     /// <summary>

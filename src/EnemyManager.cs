@@ -51,9 +51,9 @@ public class EnemyManager : MonoBehaviour
 
         // Takes the second transform of the tile's second transform as the spawn spot, so it
         // depends on the tile prefab's child order.
-        Transform parent = tile.GetComponentsInChildren<Transform>()[1].gameObject.GetComponentsInChildren<Transform>()[1];
+        Transform spawnPoint = tile.GetComponentsInChildren<Transform>()[1].gameObject.GetComponentsInChildren<Transform>()[1];
 
-        newEnemy.transform.position = new Vector3(parent.position.x, parent.position.y, parent.position.z);
+        newEnemy.transform.position = new Vector3(spawnPoint.position.x, spawnPoint.position.y, spawnPoint.position.z);
 
         // Every StandPoint under the tile becomes a patrol point for this orc.
         newEnemy.GetComponent<OrcEnemyController>().GetLocs(tile.GetComponentsInChildren<Transform>());

@@ -12,9 +12,9 @@ public class PortalCollider : MonoBehaviour
         if (other.tag.Equals("Player"))
         {
             CoolDownManager cdm = (CoolDownManager) other.GetComponentInParent(typeof(CoolDownManager));
-            // Moves the player only while PortalInCooldown reports true, then restarts that
+            // Moves the player only while PortalReady reports true, then restarts that
             // cooldown.
-            if (cdm.PortalInCooldown)
+            if (cdm.PortalReady)
             {
                 PlayerCollision pc = (PlayerCollision) other.GetComponentInParent(typeof(PlayerCollision));
                 Vector3 destination = pc.portals.GiveLinkedPortalPosition(GetComponentInParent<Transform>().position);

@@ -87,15 +87,15 @@ public class ProjectileSpawner : MonoBehaviourPun
     {
         // Each client that receives the RPC spawns its own plain copy. The prefab needs Harmful
         // and Rigidbody components.
-        GameObject IceBall = Instantiate(this.Projectile, gameObject.transform.position, Quaternion.LookRotation(Direction.direction, Vector3.up));
-        IceBall.GetComponent<Harmful>().DamageType = this.DamageType;
-        IceBall.GetComponent<Harmful>().SenderDamageSystem = sourceDamageSystem;
-        IceBall.GetComponent<Harmful>().IgnoreTag = IgnoreTag;
-        IceBall.GetComponent<Harmful>().Damage = Damage;
-        IceBall.GetComponent<Harmful>().CurrentlyHarmful = true;
+        GameObject projectile = Instantiate(this.Projectile, gameObject.transform.position, Quaternion.LookRotation(Direction.direction, Vector3.up));
+        projectile.GetComponent<Harmful>().DamageType = this.DamageType;
+        projectile.GetComponent<Harmful>().SenderDamageSystem = sourceDamageSystem;
+        projectile.GetComponent<Harmful>().IgnoreTag = IgnoreTag;
+        projectile.GetComponent<Harmful>().Damage = Damage;
+        projectile.GetComponent<Harmful>().CurrentlyHarmful = true;
         // Ray normalizes its direction, so the force has magnitude Speed. For example, Speed 500
         // pushes with 500 along the aim.
-        IceBall.GetComponent<Rigidbody>().AddForce(Direction.direction * Speed);
+        projectile.GetComponent<Rigidbody>().AddForce(Direction.direction * Speed);
     }
 }
 #pragma warning restore 1591

@@ -32,12 +32,12 @@ public class TeleportLayer : MonoBehaviour
             PlayerCollision pc = (PlayerCollision) other.gameObject.GetComponentInParent(typeof(PlayerCollision));
 
 
-            Vector3 playersTransform = other.gameObject.transform.position;
+            Vector3 playerPosition = other.gameObject.transform.position;
             for (int i = 0; i < tiles.Length; i++)
             {
                 if( tiles[i]!=null)
                 {
-                    float distance = Vector3.Distance(playersTransform, tiles[i].transform.position);
+                    float distance = Vector3.Distance(playerPosition, tiles[i].transform.position);
                     // With <=, the last of several equally close tiles wins.
                     bool isCloser = distance <= closest;
                     destinationTile = isCloser ? tiles[i] : destinationTile;

@@ -55,10 +55,10 @@ namespace Game.Tests
             Assert.True(player.GetComponentInChildren<Animator>().GetBool("attacking"));
             Host.Run(0.3f);
             Assert.Equal("0.7", Text(cooldowns.PrimaryAbilityCooldown));
-            Assert.False(cooldowns.PrimaryInCooldown);
+            Assert.False(cooldowns.PrimaryReady);
             Host.Run(0.8f);
             Assert.Equal("0", Text(cooldowns.PrimaryAbilityCooldown));
-            Assert.True(cooldowns.PrimaryInCooldown);
+            Assert.True(cooldowns.PrimaryReady);
             Assert.Empty(Host.Errors);
         }
 
