@@ -97,7 +97,7 @@ public class HotbarManager : MonoBehaviour
     }
 
     //Use Item
-    public void OnUseItemOne(InputAction.CallbackContext txt)
+    public void OnUseItemOne(InputAction.CallbackContext context)
     {
         // Only the first slot can be used.
         if (!slots[0].hasItem)

@@ -17,12 +17,12 @@ public class KeySteal : MonoBehaviourPun
         {
             // The KeyManager is looked up on the hit object, then on its parents. Hits on anything
             // else are ignored.
-            var temp = collision.gameObject.GetComponent<KeyManager>();
+            var keyManager = collision.gameObject.GetComponent<KeyManager>();
 
-            if (temp == null)
+            if (keyManager == null)
             {
-                temp = collision.gameObject.GetComponentInParent<KeyManager>();
-                if (temp == null)
+                keyManager = collision.gameObject.GetComponentInParent<KeyManager>();
+                if (keyManager == null)
                 {
                     return;
                 }
@@ -30,7 +30,7 @@ public class KeySteal : MonoBehaviourPun
 
             Vector3 pos = this.gameObject.transform.position;
             // The drop is sent to all clients at this object's position, not the victim's.
-            temp.photonView.RPC("DropKey", RpcTarget.All, pos);
+            keyManager.photonView.RPC("DropKey", RpcTarget.All, pos);
         }
     }
 }

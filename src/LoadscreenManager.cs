@@ -52,11 +52,11 @@ public class LoadscreenManager : MonoBehaviour
         timer += Time.deltaTime;
 
         // Percentage shown, e.g. timer 2.5 gives 50.
-        int x = (int)((timer * 100) / totalTime);
+        int percent = (int)((timer * 100) / totalTime);
 
         progressBar.fillAmount = (float)(timer / totalTime);
 
-        loadingText.text = "Load: " + x + "%";
+        loadingText.text = "Load: " + percent + "%";
 
         // Each step destroys the previous picture and creates a new one, so only one stays on
         // screen.

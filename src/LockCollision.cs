@@ -17,7 +17,7 @@ public class LockCollision : MonoBehaviourPun
 
     public Material winSkybox;
 
-    bool cool = true;
+    bool winPending = true;
     
 
     private void OnTriggerEnter(Collider other)
@@ -59,15 +59,15 @@ public class LockCollision : MonoBehaviourPun
             totalTime += Time.deltaTime;
         }
 
-        // After 4 seconds the player is lifted 50 units and shown the win text once; the cool flag
+        // After 4 seconds the player is lifted 50 units and shown the win text once; winPending
         // blocks repeats.
-        if (totalTime > 4 && cool == true)
+        if (totalTime > 4 && winPending == true)
         {
             playerCol.transform.position = new Vector3(playerCol.transform.position.x, playerCol.transform.position.y + 50, playerCol.transform.position.z);
 
             playerCol.SetWinText();
 
-            cool = false;
+            winPending = false;
         }
 
         // After 24 seconds the Kick RPC is sent to all clients once.

@@ -479,17 +479,17 @@ public class MazeScript : MonoBehaviourPun
           
             Vector3 tilePos = new Vector3(beginningPos.x + x + p1 * WallLength-WallLength/2, 0, beginningPos.z + z + p2 * WallLength-WallLength/2);
 
-            GameObject e1 = Instantiate(PedestalTiles[i], tilePos, PedestalTiles[i].transform.rotation);
-            e1.transform.parent = TileCollection.transform;
+            GameObject pedestalTile = Instantiate(PedestalTiles[i], tilePos, PedestalTiles[i].transform.rotation);
+            pedestalTile.transform.parent = TileCollection.transform;
 
-            TileList[MazeSize + i] = e1;
+            TileList[MazeSize + i] = pedestalTile;
 
 
-            e1.transform.Rotate(new Vector3(0f, rot, 0f));
+            pedestalTile.transform.Rotate(new Vector3(0f, rot, 0f));
             // Elite enemies are only set up on the master.
             if (PhotonNetwork.IsMasterClient)
             {
-                enemySpawner.InitializeEliteRand(e1);
+                enemySpawner.InitializeEliteRand(pedestalTile);
             }
 
             mountGen.PlaceMountain(new Vector3(tilePos.x + mx, tilePos.y, tilePos.z + mz), axis, MazeWidth);
@@ -499,11 +499,11 @@ public class MazeScript : MonoBehaviourPun
             Vector3 deadendPos = TileList[deadendCenter].transform.position;
 
 
-            GameObject ep1 = Instantiate(Tiles[10], deadendPos, Tiles[10].transform.rotation);
+            GameObject portalTile = Instantiate(Tiles[10], deadendPos, Tiles[10].transform.rotation);
 
-            ep1.transform.parent = TileCollection.transform;
+            portalTile.transform.parent = TileCollection.transform;
 
-            TileList[MazeSize + PedestalSize + i] = ep1;
+            TileList[MazeSize + PedestalSize + i] = portalTile;
 
             // Removed first so Add never meets an existing key when the cell was already a portal.
             if (portals.MainPortals.ContainsKey(deadendCenter))

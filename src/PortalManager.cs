@@ -61,8 +61,8 @@ public class PortalManager : MonoBehaviour
         // The next index wraps modulo NumPortals. With 4 portals, index 3 gives 4 % 4 = 0.
         int nodeIndex = (destinationIndex + 1) % NumPortals;
 
-        int tempTile = NodesArray[nodeIndex];
-        MainPortals.TryGetValue(tempTile, out PortalDestination);
+        int destinationNode = NodesArray[nodeIndex];
+        MainPortals.TryGetValue(destinationNode, out PortalDestination);
         // Raises the destination by 5 so the player lands above the portal.
         PortalDestination = new Vector3(PortalDestination.x,PortalDestination.y+5,PortalDestination.z);
 

@@ -28,8 +28,8 @@ public class player_test : MonoBehaviour
     /// <summary>
     /// Input System message; the value stays until the next input event.
     /// </summary>
-    void OnMove(InputValue var)
+    void OnMove(InputValue value)
     {
-        force = var.Get<Vector2>();
+        force = value.Get<Vector2>();
     }
 }
