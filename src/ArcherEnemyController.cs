@@ -188,7 +188,7 @@ public class ArcherEnemyController : EnemyController
         {
 
             // Sinks 5 units per second for 1 second before the goblin object is destroyed.
-            transform.transform.position = new Vector3(transform.position.x, transform.position.y - Time.deltaTime * 5, transform.position.z);
+            transform.position = new Vector3(transform.position.x, transform.position.y - Time.deltaTime * 5, transform.position.z);
             timeToD -= Time.deltaTime;
             yield return null;
         }

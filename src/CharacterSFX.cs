@@ -20,8 +20,8 @@ public class CharacterSFX : MonoBehaviour
         volume = PlayerPrefs.GetFloat("SFXVolume", 1f);
         // The looping walk sound gets its own source, so pausing it never cuts off one-shot
         // effects.
-        walkingAudioSource = (AudioSource)gameObject.AddComponent(typeof(AudioSource));
-        otherAudioSource = (AudioSource)gameObject.AddComponent(typeof(AudioSource));
+        walkingAudioSource = gameObject.AddComponent<AudioSource>();
+        otherAudioSource = gameObject.AddComponent<AudioSource>();
         otherAudioSource.volume = volume;
         walkingAudioSource.volume = volume;
         walkingAudioSource.playOnAwake = false;

@@ -263,7 +263,7 @@ public class CharacterSelectUIController : MonoBehaviourPun
 
         // Only the master client may start, and only once every player in the list is ready.
         if (allPlayersReady && PhotonNetwork.IsMasterClient){
-            GetComponent<PhotonView>().RPC("CreatePlayer", RpcTarget.All, Array.Empty<object>());
+            GetComponent<PhotonView>().RPC("CreatePlayer", RpcTarget.All);
             // PhotonNetwork.LoadLevel on the master client also loads the scene for other clients
             // when automatic scene sync is on.
             PhotonNetwork.LoadLevel(sceneName);

@@ -249,7 +249,7 @@ public class EnemyController : MonoBehaviour
 
         while (timeToD > 0.0f)
         {
-            transform.transform.position = new Vector3(transform.position.x, transform.position.y - Time.deltaTime * 5, transform.position.z);
+            transform.position = new Vector3(transform.position.x, transform.position.y - Time.deltaTime * 5, transform.position.z);
 
             timeToD -= Time.deltaTime;
 

@@ -10,8 +10,7 @@ public class InstantiateCharacter : MonoBehaviour
         {
             GameObject player = PhotonNetwork.Instantiate("PlayerCharacter", Vector3.zero, Quaternion.identity, 0);
             // Needs an object named "Multiplayer" with a MultiplayerManager in the scene.
-            var multiplay = GameObject.Find("Multiplayer").GetComponent<MultiplayerManager>().multi;
-            if (multiplay == true )
+            if (GameObject.Find("Multiplayer").GetComponent<MultiplayerManager>().multi)
             {
                 GameObject player2 = PhotonNetwork.Instantiate("PlayerCharacter", new Vector3(5, 5, 5), Quaternion.identity);
                 // In split mode the first player's camera takes the left half of the screen and

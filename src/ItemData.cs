@@ -64,7 +64,7 @@ public class ItemData : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
         }
 
         // The icon string is a Resources path such as "Icons/banana".
-        item_Icon.sprite = (Sprite)Resources.Load(Item.item_Icon, typeof(Sprite));
+        item_Icon.sprite = Resources.Load<Sprite>(Item.item_Icon);
         item_Count.text = "" + ItemCount;
     }
 

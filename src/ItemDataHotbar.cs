@@ -59,7 +59,7 @@ public class ItemDataHotbar : MonoBehaviour
         }
 
         // item_Icon is a Resources path; a wrong path gives a null sprite.
-        item_Icon.sprite = (Sprite)Resources.Load(Item.item_Icon,typeof(Sprite));
+        item_Icon.sprite = Resources.Load<Sprite>(Item.item_Icon);
         item_Count.text = "" + ItemCount;
     }
 

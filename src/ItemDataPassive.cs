@@ -61,7 +61,7 @@ public class ItemDataPassive : MonoBehaviour
             return;
         }
 
-        item_Icon.sprite = (Sprite)Resources.Load(Item.item_Icon, typeof(Sprite));
+        item_Icon.sprite = Resources.Load<Sprite>(Item.item_Icon);
         item_Count.text = "" + ItemCount;
     }
 

@@ -54,7 +54,7 @@ public class LoadscreenManager : MonoBehaviour
         // Percentage shown, e.g. timer 2.5 gives 50.
         int percent = (int)((timer * 100) / totalTime);
 
-        progressBar.fillAmount = (float)(timer / totalTime);
+        progressBar.fillAmount = timer / totalTime;
 
         loadingText.text = "Load: " + percent + "%";
 

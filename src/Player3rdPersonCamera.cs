@@ -28,7 +28,7 @@ public class Player3rdPersonCamera : MonoBehaviourPun {
         {
             cameraSpeed = 0.8f;
         }
-        InvertY = PlayerPrefs.GetInt("Inverted") == 1 ? true:false;
+        InvertY = PlayerPrefs.GetInt("Inverted") == 1;
     }
 
     public void OnLook(InputAction.CallbackContext context)

@@ -11,12 +11,12 @@ public class PortalCollider : MonoBehaviour
     {
         if (other.tag.Equals("Player"))
         {
-            CoolDownManager cdm = (CoolDownManager) other.GetComponentInParent(typeof(CoolDownManager));
+            CoolDownManager cdm = other.GetComponentInParent<CoolDownManager>();
             // Moves the player only while PortalReady reports true, then restarts that
             // cooldown.
             if (cdm.PortalReady)
             {
-                PlayerCollision pc = (PlayerCollision) other.GetComponentInParent(typeof(PlayerCollision));
+                PlayerCollision pc = other.GetComponentInParent<PlayerCollision>();
                 Vector3 destination = pc.portals.GiveLinkedPortalPosition(GetComponentInParent<Transform>().position);
                 Debug.Log("PlayerPos:" + pc.player.transform.position);
                 // Moves the PlayerCollision object's transform, not the collider that entered.

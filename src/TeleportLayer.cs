@@ -29,7 +29,7 @@ public class TeleportLayer : MonoBehaviour
 
             // Any real distance beats this start value. Null tiles are skipped.
             float closest = Int32.MaxValue;
-            PlayerCollision pc = (PlayerCollision) other.gameObject.GetComponentInParent(typeof(PlayerCollision));
+            PlayerCollision pc = other.gameObject.GetComponentInParent<PlayerCollision>();
 
 
             Vector3 playerPosition = other.gameObject.transform.position;

@@ -78,7 +78,7 @@ public class WitchAttackManager : MonoBehaviourPun, IAttackManager
     {
         // Only the owner aims. The direction RPC goes before the shoot RPC so every copy fires
         // along the same ray.
-        if (base.photonView.IsMine)
+        if (photonView.IsMine)
         {
             var ray = fireballShooter.MainCamera.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
             fireballShooter.photonView.RPC("SetDirection", RpcTarget.All, ray.origin, ray.direction);

@@ -27,8 +27,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-
-        public Component GetComponentInParent(Type type) => gameObject.GetComponentInParent(type);
     }
 
     public class Behaviour : Component

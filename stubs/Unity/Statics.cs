@@ -84,8 +84,6 @@ namespace UnityEngine
     {
         public static Object Load(string path) => Engine.resources.TryGetValue(path, out Object o) ? o : null;
 
-        public static Object Load(string path, Type systemTypeInstance) => Load(path) is Object o && systemTypeInstance.IsInstanceOfType(o) ? o : null;
-
         public static T Load<T>(string path) where T : Object => Load(path) as T;
 
         public static Object[] LoadAll(string path) => Engine.resources.Where(r => r.Key.StartsWith(path)).Select(r => r.Value).ToArray();
