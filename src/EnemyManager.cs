@@ -46,8 +46,8 @@ public class EnemyManager : MonoBehaviour
         int eliteNum = UnityEngine.Random.Range(0, enemyElitePrefabs.Count);
 
         GameObject newEnemy = PhotonNetwork.Instantiate(
-                    enemyElitePrefabs[eliteNum].name, tile.gameObject.GetComponentsInChildren<Transform>()[0].position,
-                    tile.gameObject.GetComponentsInChildren<Transform>()[0].rotation);
+                    enemyElitePrefabs[eliteNum].name, tile.GetComponentsInChildren<Transform>()[0].position,
+                    tile.GetComponentsInChildren<Transform>()[0].rotation);
 
         // Takes the second transform of the tile's second transform as the spawn spot, so it
         // depends on the tile prefab's child order.
@@ -93,7 +93,7 @@ public class EnemyManager : MonoBehaviour
                                     // clients don't spawn duplicates.
                                     if (PhotonNetwork.IsMasterClient)
                                     {
-                                        Transform child = parentTile.gameObject.GetComponentsInChildren<Transform>()[0];
+                                        Transform child = parentTile.GetComponentsInChildren<Transform>()[0];
 
                                         newEnemy = PhotonNetwork.Instantiate(
                                             enemyNormPrefabs[prefabNum].name, child.position,

@@ -38,10 +38,10 @@ public class EnterMapSize : MonoBehaviour
         
     }
 
-    public bool isValid(string tempSize)
+    public bool isValid(string size)
     {
         // TryParse overwrites mapSizeInt, and sets it to 0 when parsing fails.
-        bool canParse = int.TryParse(tempSize, out mapSizeInt );
+        bool canParse = int.TryParse(size, out mapSizeInt );
         bool success = false;
 
         // Accepts odd integers from 3 to 29: 7 passes, while 8 and 31 fail.

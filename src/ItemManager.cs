@@ -27,8 +27,8 @@ public class ItemManager : MonoBehaviour
         int rand_item = Random.Range(0, itemPrefabs.Count);
         // Index 0 of GetComponentsInChildren is the tile's own transform; index 1 is its first
         // child, used for the height.
-        GameObject newItem = Instantiate(itemPrefabs[rand_item], tile.gameObject.GetComponentsInChildren<Transform>()[0]);
-        newItem.transform.position = new Vector3(newItem.transform.position.x, tile.gameObject.GetComponentsInChildren<Transform>()[1].position.y + floatingOffset, newItem.transform.position.z);
+        GameObject newItem = Instantiate(itemPrefabs[rand_item], tile.GetComponentsInChildren<Transform>()[0]);
+        newItem.transform.position = new Vector3(newItem.transform.position.x, tile.GetComponentsInChildren<Transform>()[1].position.y + floatingOffset, newItem.transform.position.z);
         // A random multiple of 90 degrees: 0, 90, 180 or 270.
         newItem.transform.Rotate(new Vector3(0, 90, 0) * Random.Range(0, 4));
         items.Add(newItem);

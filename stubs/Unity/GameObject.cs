@@ -31,8 +31,6 @@ namespace UnityEngine
 
         public Transform transform { get; internal set; }
 
-        public GameObject gameObject => this;
-
         // Prefabs are kept out of the scene, children added later included.
         internal bool isAsset => assetRoot || (transform.parent != null && transform.parent.gameObject.isAsset);
 
